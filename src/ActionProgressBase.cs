@@ -1,0 +1,4 @@
+/// <summary>
+/// Timer event
+/// </summary>
+public delegate void timerEvent(float time);

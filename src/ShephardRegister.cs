@@ -1,0 +1,72 @@
+using UnityEngine;
+using System;
+using IxnoVex;
+using ZalladexTools;
+using ElbeTix;
+using DarkTonic.MasterAudio;
+
+
+public class ShephardRegister : MonoBehaviour {
+
+    public UISprite mySprite;
+    public UIInput nameInput;
+    public GameObject parentPanel;
+
+    public void submit()
+    {
+        OnPress(false);
+    }
+
+    void OnPress(bool pressed)
+    {
+        if (pressed)
+            mySprite.color = Color.gray;
+        else
+        {
+            mySprite.color = Color.white;
+            MasterAudio.PlaySoundAndForget("Click");
+            if (nameInput.value == null || nameInput.value.Length < 1)
+                return;
+		
+			if(Application.internetReachability == NetworkReachability.NotReachable){
+				SaveData.instance.playerName =	nameInput.value;
+				parentPanel.SetActive(false);
+				ShephardInit.OfflineStart("No internet");
+			}//if internet not reachable
+			else{
+            	parentPanel.SetActive(false);
+            	Loading.Show();
+            GameServer.qlogin(nameInput.value.
+                Replace("\n", string.Empty).
+                Replace("\r", string.Empty),
+                				SystemSettings.SettingData.instance.language,
+                                new ElbeTix.ZallaDexProfileCallback(loginFinished));
+			}//if internet reachable
+        }
+    }
+	
+
+    private void loginFinished(string error, string message)
+    {
+        if (error != null)
+        {
+            ShephardInit.OfflineStart(error);
+            return;
+        }
+    }
+    
+    private void playerInfoFinished(string error, string message)
+    {
+        if (error != null)
+        {
+            ShephardInit.OfflineStart(error);
+            return;
+        }
+
+        SaveData.instance.playerName = GameServer.playerInfo.nick;
+        SaveData.instance.playerID = GameServer.playerInfo.pid;
+        SaveData.instance.fbID = GameServer.playerInfo.fbID;
+        SaveData.instance.googleID = GameServer.playerInfo.googleID;
+        ShephardInit.StartGame(message);
+    }
+}
