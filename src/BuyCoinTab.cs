@@ -28,7 +28,7 @@ public class BuyCoinTab : MonoBehaviour {
 
         TextEffect.PlayOnQueueAndForget(
             message + " Coin Received",
-            QueueType.System,
+            120,
             new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
             new TextEffectPackage(
                 new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),
@@ -54,7 +54,7 @@ public class BuyCoinTab : MonoBehaviour {
 			if(Application.internetReachability != NetworkReachability.NotReachable){
 			 TextEffect.PlayOnQueueAndForget(
             	"Gem => Coin",
-            	QueueType.System,
+            	120,
             	new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
             	new TextEffectPackage(
                 	new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),

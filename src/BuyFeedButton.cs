@@ -30,7 +30,7 @@ public class BuyFeedButton : MBehaviour {
             else       
                 TextEffect.PlayOnQueueAndForget(
                     TextLocalization.Language.text("cannotAfford"),
-                    QueueType.System,
+                    120,
                     new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                     new TextEffectPackage(
                         new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),

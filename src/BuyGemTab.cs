@@ -67,7 +67,7 @@ public class BuyGemTab : MonoBehaviour {
  
             TextEffect.PlayOnQueueAndForget(
                "Gem Purchased",
-                QueueType.System,
+                120,
                 new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                 new TextEffectPackage(
                     new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),
@@ -87,7 +87,7 @@ public class BuyGemTab : MonoBehaviour {
 		if(Application.internetReachability != NetworkReachability.NotReachable){
 			TextEffect.PlayOnQueueAndForget(
                 	"Preparing to Purchase",
-                	QueueType.System,
+                	120,
                     new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                     new TextEffectPackage(
                         new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),

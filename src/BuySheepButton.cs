@@ -106,7 +106,7 @@ public class BuySheepButton : MonoBehaviour {
             {
                 TextEffect.PlayOnQueueAndForget(
                     TextLocalization.Language.text("tooManySheep"),
-                    QueueType.System,
+                    120,
                     new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                     new TextEffectPackage(
                         new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),
@@ -125,7 +125,7 @@ public class BuySheepButton : MonoBehaviour {
                 else
                     TextEffect.PlayOnQueueAndForget(
                         TextLocalization.Language.text("cannotAffordGem"),
-                        QueueType.System,
+                        120,
                         new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                         new TextEffectPackage(
                             new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),
@@ -143,7 +143,7 @@ public class BuySheepButton : MonoBehaviour {
                 else
                     TextEffect.PlayOnQueueAndForget(
                         TextLocalization.Language.text("cannotAfford"),
-                        QueueType.System,
+                        120,
                         new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                         new TextEffectPackage(
                             new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),
@@ -161,7 +161,7 @@ public class BuySheepButton : MonoBehaviour {
                 else
                     TextEffect.PlayOnQueueAndForget(
                         TextLocalization.Language.text("cannotAfford"),
-                        QueueType.System,
+                        120,
                         new Vector3(0.5f * Screen.width, 0.8f * Screen.height),
                         new TextEffectPackage(
                             new TextColorTween(new Color(1f, 1f, 1f, 0f), new Color(1f, 0.2f, 0.2f, 1f), 3.8f),

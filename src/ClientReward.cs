@@ -18,7 +18,7 @@ public struct ClientReward
 		rewardString = string.Empty;
 	}
 	public void collect(){
-		if(type == RewardType.InGameCurrency){
+		if(type == RewardType.currency){
 			MjSave.earnCurrency((InGameCurrency)rewardEnum, amount);
 		}
 	}

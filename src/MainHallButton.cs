@@ -41,13 +41,13 @@ public class MainHallButton : MBehaviour {
         {
             m_Condition.text = i_Condition;
             m_needCoin.text = i_needCoin;
-            m_Condition.SetActive(true);
-            m_needCoin.SetActive(true);
+            m_Condition.gameObject.SetActive(true);
+            m_needCoin.gameObject.SetActive(true);
         }
         else
         {
-            m_Condition.SetActive(false);
-            m_needCoin.SetActive(false);
+            m_Condition.gameObject.SetActive(false);
+            m_needCoin.gameObject.SetActive(false);
         }
         
         // Stages are stored from 0 but shown from 1.

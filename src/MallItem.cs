@@ -70,7 +70,7 @@ public class MallItem : MonoBehaviour
 
         // These are three separate checks, so NoLimit hides the badge and Time or Count shows its
         // own badge sprite.
-        if (i_LimitState == LimitState.NoLimit)
+        if (i_LimitState == LimitState.None)
         {
             m_LimitState.gameObject.SetActive(false);
         }
@@ -122,7 +122,7 @@ public class MallItem : MonoBehaviour
 		
 
         //price
-        if (i_CostType == CostType.RMB || i_CostType == CostType.USD )
+        if (i_CostType == CostType.NT || i_CostType == CostType.USD )
         {
             m_RealMoney.gameObject.SetActive(true);
             m_VirtualMoney.gameObject.SetActive(false);
@@ -151,7 +151,7 @@ public class MallItem : MonoBehaviour
         // m_count must not be null, because .Length would throw. An empty string hides the count.
         if (m_count.Length >= 1)
         {
-            m_CountIcon.SetActive(true);
+            m_CountIcon.gameObject.SetActive(true);
             m_CountValue.text = m_count;
 
             if (i_itemType == MallItemType.Coin)

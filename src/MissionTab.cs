@@ -18,7 +18,7 @@ public class MissionTab : MonoBehaviour {
 
 		// With no mission active, the text follows the tutorial stage; stages outside 1 to 11
 		// leave it empty.
-		if(SaveData.instance.currentMission == ShephardMission.non){
+		if(SaveData.instance.currentMission == ShepherdMissionEnum.none){
 			missionText.text = string.Empty;
 			switch(SaveData.instance.tutorialStage){
 			case 1:
@@ -59,11 +59,11 @@ public class MissionTab : MonoBehaviour {
 			string largeMission;
 			// Missions are grouped by their enum order, so this depends on coin, grow, product and
 			// breed missions staying in that order.
-			if(SaveData.instance.currentMission <= ShephardMission.BaaaCoin5)
+			if(SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
 				largeMission = "coinMission";
-			else if(SaveData.instance.currentMission <= ShephardMission.grower4)
+			else if(SaveData.instance.currentMission <= ShepherdMissionEnum.evolve15)
 				largeMission = "growMission";
-			else if(SaveData.instance.currentMission <= ShephardMission.merchant5)
+			else if(SaveData.instance.currentMission <= ShepherdMissionEnum.sellCheese5)
 				largeMission = "productMission";
 			else
 				largeMission = "breedMission";

@@ -368,7 +368,7 @@ public class MjGameControl : MBehaviour
         WinButton.SetActive(false);
         ReachButton.SetActive(false);
 
-        tileLeftLabel.SetActive(false);
+        tileLeftLabel.gameObject.SetActive(false);
 
         if(GameMode != GameMode.SinglePlayer)
             MultiplayerNetwork.instance.Disconnect();
@@ -1308,7 +1308,7 @@ public class MjGameControl : MBehaviour
             form.AddField("evnt", "meld");
             // The server receives a bitmask. Option 1 (kong) maps to bit 0, so it lines up with
             // the meldable bits.
-            form.AddField("meld", 1 << (option - 1));
+            form.AddField("meld", option == 0 ? 0 : 1 << (option - 1));
             MultiplayerNetwork.instance.Query(form);
         }
     }

@@ -480,7 +480,7 @@ public class MjHand : MBehaviour
 
 	public void GiveDiscardTurn ()
 	{
-		if (MjGameControl.GameMode == LocalConfig.MultiPlayerMode) {
+		if (MjGameControl.GameMode != GameMode.SinglePlayer) {
 			// A hand with reached == 2 discards its drawn tile automatically. In multiplayer the
 			// throw is sent at once; otherwise it happens after a short delay.
 			if (reached == 2) {
@@ -759,7 +759,7 @@ public class MjHand : MBehaviour
 	void FillHand (int end = 17)
 	{
 		int i;
-		if (MjGameControl.GameMode == LocalConfig.MultiPlayerMode) {
+		if (MjGameControl.GameMode != GameMode.SinglePlayer) {
             for (i = handStart; i < end; i++) {
                 if (tiles[i] == 0) {
 					tiles[i] = (MjTile)fetchTile();
@@ -862,7 +862,7 @@ public class MjHand : MBehaviour
 			}
 		}
         clicked = true;
-        if (MjGameControl.GameMode == LocalConfig.MultiPlayerMode) {
+        if (MjGameControl.GameMode != GameMode.SinglePlayer) {
             discardTurn = false;
             MjGameControl.instance.SendThrow((int)tiles[idx]);
         } else {
@@ -1137,7 +1137,7 @@ public class MjHand : MBehaviour
 
 	public Coroutine Meld (MjTile tile, int meldType)
 	{
-		if (MjGameControl.GameMode == LocalConfig.MultiPlayerMode) {
+		if (MjGameControl.GameMode != GameMode.SinglePlayer) {
 			return StartCoroutine (MeldSequenceMulti (tile, meldType));
 		} else {
 			return StartCoroutine (MeldSequence (tile, meldType));
@@ -1664,7 +1664,7 @@ WTF:    AlignTile ();
 		// freeze the remaining tiles
 		frozenFace.Clear ();
 		if (seat == 0) {
-			if (MjGameControl.GameMode == LocalConfig.MultiPlayerMode) {
+			if (MjGameControl.GameMode != GameMode.SinglePlayer) {
 				// recompute the shanten with only 2in1@14
 				ai = new MjAI (tiles, handStart, 1, 0);
 				ai.Analyze ();

@@ -500,7 +500,7 @@ public class MjScoring : MBehaviour {
 							nametags[i].Setup(MjGameControl.playerNames[(start + i) % 4], StringFunction.MjStringChange(- tScore), (4 + start + i - east) % 4, true);
 						}
 					}else{
-						nametags[i].Setup(MjGameControl.playerNames[(start + i) % 4], StringFunction.ChangeString(0), (4 + start + i - east) % 4, false);
+						nametags[i].Setup(MjGameControl.playerNames[(start + i) % 4], StringFunction.MjStringChange(0), (4 + start + i - east) % 4, false);
 					}
 				}
 			}
@@ -513,7 +513,7 @@ public class MjScoring : MBehaviour {
 			if(MjSave.instance.coin < MjConfig.PointValue(stage) * 40){
 				quitButton.SetActive(true);
 			}else{
-				if(MjGameControl.GameMode == GameMode.TwoMatch){
+				if(MjGameControl.GameMode == GameMode.SinglePlayer){
 					nextButton.SetActive(true);
 				}else if(MjGameControl.GameMode == GameMode.FourMatch){
 					// In FourMatch, "next" is offered before the fourth game, and in any game on a

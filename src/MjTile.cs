@@ -62,6 +62,11 @@ public struct MjTile : System.IComparable<MjTile>
 	public int value;
 
 	/// <summary>
+	/// The values of the eight flower tiles: seasons 1-4, then flowers A-D.
+	/// </summary>
+	public const int z_F1 = 137, z_F2 = 138, z_F3 = 139, z_F4 = 140, z_F5 = 141, z_F6 = 142, z_F7 = 143, z_F8 = 144;
+
+	/// <summary>
 	/// Throws KeyNotFoundException for any value outside 0-144.
 	/// </summary>
 	public int face { get { return faceDict[value]; } }

@@ -36,7 +36,7 @@ public class P5UI_125_TitleTab : MonoBehaviour {
 		int itemNum = 6;
 		m_ItemList = new TitleItem[itemNum];
 		m_ItemList[0] = item1;
-		m_ItemList[0].Setup("TLECMN00",false);
+		m_ItemList[0].Setup("TLE00000",false);
 		for(int i = 1;i < itemNum;i++)
 		{
 			var tempGo = UnityEngine.Object.Instantiate(item1.gameObject)as GameObject;
@@ -44,7 +44,7 @@ public class P5UI_125_TitleTab : MonoBehaviour {
 			tempGo.transform.localScale = Vector3.one;
 			tempGo.transform.localPosition = new Vector3(270*i,0,0)+m_ItemList[0].transform.localPosition;
 			m_ItemList[i] = tempGo.GetComponent<TitleItem>();
-			m_ItemList[i].Setup("TLECMN00",false);
+			m_ItemList[i].Setup("TLE00000",false);
 		}
 		
 		//再把TitleItem依序初始化

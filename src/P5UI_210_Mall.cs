@@ -315,7 +315,7 @@ public class P5UI_210_Mall : MonoBehaviour
     {
         if (ElbeTix.GameServer.ItemList[i_ItemName] == null || ElbeTix.GameServer.ItemList[i_ItemName].AsInt == 0)
         {
-            return SaleState.None;
+            return SaleState.OnSale;
         }
         return SaleState.IsBuy;
     }

@@ -25,12 +25,12 @@ public class P5UI_310_Mission : MonoBehaviour {
 		if(GameServer.LastMission.missionID == 0)
 		{
 			m_MissionInfo.text = string.Empty;
-			CoinValue.SetActive(false);
+			CoinValue.gameObject.SetActive(false);
 			m_ReceiveButton.SetActive(false);
 		}
 		else
 		{
-			CoinValue.SetActive(true);
+			CoinValue.gameObject.SetActive(true);
 			m_ReceiveButton.SetActive(true);
 			
 			Mission mission = GameServer.LastMission;

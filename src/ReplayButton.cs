@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum ReplayEnum{
-	tut1,
-	tut2,
-	tut3,
-	tut4,
-	tut5,
-	tut6,
-	questlog
-}
-
 public class ReplayButton : MonoBehaviour {
 	public ReplayEnum type;
 
@@ -109,11 +99,11 @@ public class ReplayButton : MonoBehaviour {
 				DialogWindow.Add(TextLocalization.Language.dialog("B081", null));
 				break;
 			case ReplayEnum.questlog:
-				if(SaveData.instance.currentMission != ShephardMission.non){
+				if(SaveData.instance.currentMission != ShepherdMissionEnum.none){
 					// Only coin missions get their own title here; every other mission is shown
 					// under the grow heading.
 					string largeMission = "growMission";
-					if(SaveData.instance.currentMission <= ShephardMission.BaaaCoin5)
+					if(SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
 						largeMission = "coinMission";
 					// The mission title is passed in as an argument to the dialog text.
 					DialogWindow.Add(TextLocalization.Language.dialog("A059", TextLocalization.Language.text(largeMission), null));

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using SimpleJSON;
-using Tapjoy;
 using GameSecurity;
 
 /// <summary>
@@ -522,6 +521,11 @@ public class SaveData
 			return;
 		}
 		JSONClass json = JSONNode.Parse(message) as JSONClass;
+		Restore(json);
+	}
+
+	// What a save holds, restored by both the cloud load and the local load.
+	static void Restore(JSONClass json) {
 		instance.playerID = (string)json["playerID"];
 		instance.playerName = (string)json["playerName"];
 		instance.dailyRevenueHi = json["dailyRevenueHi"].AsInt;
@@ -646,6 +650,7 @@ public class SaveData
 				instance.tutorialStage = json["tutorialStage"].AsInt;
 
 				instance.saveJSON = json;
+				Restore(json);
 			}
 
 			// Runs once for saves older than version 2. It stores an encrypted ID made of the

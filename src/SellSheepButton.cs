@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using TextLocalization;
+using ElbeTix;
 
 public class SellSheepButton : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PathologicalGames;
 using SimpleJSON;
 using ElbeTix;
 
@@ -10,6 +9,10 @@ using ElbeTix;
 /// </summary>
 public class Sheep : MBehaviour
 {
+	// status codes: 0 lamb, 1 adult, 2 old, 3 sick, 4 ghost, 99 sold, building id + HellWar while parked in a building
+	public enum Status { Free = 1, Sedating = 2, HellWar = 100 }
+	public enum Gender { Female = 0, Male = 1 }
+
 	public Animator anim;
 	public bool lookingRight;
 	public float speed;

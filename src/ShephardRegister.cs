@@ -36,11 +36,12 @@ public class ShephardRegister : MonoBehaviour {
 			else{
             	parentPanel.SetActive(false);
             	Loading.Show();
+            	ShephardLogin.newAccount = true;
             GameServer.qlogin(nameInput.value.
                 Replace("\n", string.Empty).
                 Replace("\r", string.Empty),
                 				SystemSettings.SettingData.instance.language,
-                                new ElbeTix.ZallaDexProfileCallback(loginFinished));
+                                new ElbeTix.ZallaDexProfileCallback(playerInfoFinished));
 			}//if internet reachable
         }
     }

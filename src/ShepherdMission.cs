@@ -77,11 +77,11 @@ public class ShepherdMission {
 }
 
 	/// <summary>
-	/// Adds earned coins toward a coin mission; any other current mission, including no_mission, is
+	/// Adds earned coins toward a coin mission; any other current mission, including none, is
 	/// ignored.
 	/// </summary>
 	public static void AddCoinEarned(int coin) {
-		if (SaveData.instance.currentMission > ShepherdMissionEnum.no_mission && SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k) {
+		if (SaveData.instance.currentMission > ShepherdMissionEnum.none && SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k) {
 			SaveData.instance.missionProgress += coin;
 			// Set before Generate replaces currentMission, so Rewarded credits the finished
 			// mission.
@@ -412,7 +412,7 @@ public class ShepherdMission {
 	
 	/// <summary>
 	/// Target for the current mission as display text, with thousands separators for coin missions;
-	/// no_mission or any unlisted value gives 0.
+	/// none or any unlisted value gives 0.
 	/// </summary>
 	public static string ProgressTotal { 
 		get {

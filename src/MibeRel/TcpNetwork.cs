@@ -2,6 +2,7 @@ using MibeRel;
 using GameSecurity;
 using SimpleJSON;
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using UnityEngine;
@@ -177,6 +178,145 @@ namespace MibeRel
         {
             www = new WWW(null);
             taken = false;
+        }
+    }
+    /// <summary>
+    /// The connection to the studio's game server. Queries are sent in order, one at a time, each
+    /// through a pooled WWW; a transport failure or timeout is retried query.retry times, then
+    /// reported as {"error": text}. Replies reach the callbacks from Update, on the main thread.
+    /// </summary>
+    public class TcpNetwork : MonoBehaviour
+    {
+        public const string server = "http://www.gamestudio.example/zalladex/";
+        public const float timeout = 15f;
+        public static string keyIndex;
+
+        private static TcpNetwork _instance;
+        public static TcpNetwork instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    GameObject go = new GameObject("TcpNetwork");
+                    _instance = go.AddComponent<TcpNetwork>();
+                    DontDestroyOnLoad(go);
+                }
+                return _instance;
+            }
+        }
+
+        public string fetchedKey, fetchedIndex;
+        private List<TcpQuery> queue = new List<TcpQuery>();
+        private Dictionary<int, WWW> sent = new Dictionary<int, WWW>();
+        private List<WWW> abandoned = new List<WWW>();
+        private int lastIdx;
+        private string lastError;
+
+        public void setkey()
+        {
+            if (fetchedKey == null)
+                return;
+            NodeEncrypt.key = Convert.FromBase64String(fetchedKey);
+            keyIndex = fetchedIndex;
+        }
+
+        /// <summary>
+        /// Queues a finalized TcpForm; a null query is the plain key request.
+        /// </summary>
+        public void Send(string query, GenericCallback<JSONClass> callback)
+        {
+            queue.Add(new TcpQuery(++lastIdx, query, callback));
+        }
+
+        public bool isResponeReady(int idx)
+        {
+            WWW www;
+            return sent.TryGetValue(idx, out www) && www.isDone;
+        }
+
+        /// <summary>
+        /// Takes the reply and frees its WWW; null after a transport failure (lastError says why).
+        /// </summary>
+        public JSONClass fetchResponse(int idx)
+        {
+            WWW www = sent[idx];
+            sent.Remove(idx);
+            lastError = www.error;
+            string text = www.text;
+            WWWPool.instance.Release(www);
+            if (lastError != null)
+                return null;
+            JSONClass reply = null;
+            try { reply = JSONNode.Parse(text) as JSONClass; }
+            catch (Exception) { }
+            return reply ?? Error("Bad reply");
+        }
+
+        private static JSONClass Error(string text)
+        {
+            JSONClass reply = new JSONClass();
+            reply["error"] = text;
+            return reply;
+        }
+
+        // a pooled WWW still taken when the object goes (a test resets the scene) is given back
+        void OnDestroy()
+        {
+            foreach (WWW www in sent.Values)
+                WWWPool.instance.Release(www);
+            foreach (WWW www in abandoned)
+                WWWPool.instance.Release(www);
+        }
+
+        void Update()
+        {
+            for (int i = abandoned.Count - 1; i >= 0; i--)
+            {
+                if (abandoned[i].isDone)
+                {
+                    WWWPool.instance.Release(abandoned[i]);
+                    abandoned.RemoveAt(i);
+                }
+            }
+            // a reply delivered lets the next query start in the same frame
+            while (queue.Count > 0)
+            {
+                TcpQuery q = queue[0];
+                if (!sent.ContainsKey(q.idx))
+                {
+                    if (!WWWPool.instance.Available)
+                        return;
+                    q.startTime = Time.unscaledTime;
+                    if (q.query == null)
+                        sent[q.idx] = WWWPool.instance.GetWWW(server + "pkey.php");
+                    else
+                    {
+                        WWWForm form = new WWWForm();
+                        form.AddField("d", q.query);
+                        sent[q.idx] = WWWPool.instance.GetWWW(server + "query.php", form);
+                    }
+                    return;
+                }
+                JSONClass reply = null;
+                if (q.isDone)
+                    reply = q.result;
+                else if (Time.unscaledTime - q.startTime > timeout)
+                {
+                    abandoned.Add(sent[q.idx]);
+                    sent.Remove(q.idx);
+                    lastError = "Timeout";
+                }
+                else
+                    return;
+                if (reply == null && q.retry > 0)
+                {
+                    q.retry--;
+                    continue;
+                }
+                queue.RemoveAt(0);
+                q.callback(reply ?? Error(lastError));
+            }
         }
     }
 }

@@ -1,0 +1,6 @@
+/*
+ * The studio's tool namespace, which several scripts import. Nothing of it is used.
+ */
+namespace ZalladexTools
+{
+}
