@@ -65,6 +65,7 @@ public static class Host
 
 	static void Send(string cmd, GameObject go)
 	{
+		Engine.Frame(); // a button switched on by the last command has its Start first
 		if (cmd == "press") UICamera.Press(go, true);
 		else if (cmd == "release") UICamera.Press(go, false);
 		else

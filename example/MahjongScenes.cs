@@ -153,10 +153,14 @@ public static class MahjongScenes
 		Transform t = gc.transform;
 		Vector3[] seatPos = { new Vector3(0, -4, 0), new Vector3(7, 0, 0), new Vector3(0, 4, 0), new Vector3(-7, 0, 0) };
 		gc.players = Many<MjHand>("seat", 4, t, false);
-		for (int i = 0; i < 4; i++)
+		foreach (MjHand h in gc.players)
 		{
-			gc.players[i].seat = i;
-			gc.players[i].transform.localPosition = seatPos[i];
+			h.seat = Array.IndexOf(gc.players, h);
+			h.transform.localPosition = seatPos[h.seat];
+			h.eastSprite = Go("eastSprite", h.transform, false);
+			h.chainSprite = Go("chainSprite", h.transform, false);
+			h.reachSprite = Go("reachSprite", h.transform, false);
+			h.winThunder = Go("winThunder", h.transform, false);
 		}
 		gc.players[0].aimode = 1;
 		Add<MjDiscard>("MjDiscard", t);
@@ -232,29 +236,79 @@ public static class MahjongScenes
 		flower.m_ItemList = new[] { Scroller<FlowerItem>(flower.transform, out flower.m_ScrollView, out flower.m_ScrollCenter) };
 
 		MailController mail = Add<MailController>("Mail", null, false);
-		mail.gameObject.AddComponent<MailPanel>();
+		MailPanel letter = mail.gameObject.AddComponent<MailPanel>();
+		letter.attachment = Go("attachment", mail.transform);
+		(letter.collectButton = Add<UIButton>("collectButton", letter.attachment.transform)).gameObject.AddComponent<BoxCollider>();
+		Calls(letter.collectButton.gameObject, letter, "collectReward");
+		Calls(letter.delButton = Go("delButton", mail.transform), letter, "deleteMail");
+		letter.urlButton = Button<ButtonURL>("urlButton", mail.transform);
 		mail.buttonTemplate = Button<MailButton>("mail0", mail.transform).gameObject;
 		hud.mailPanel = mail.gameObject;
 
 		P5UI_210_Mall mall = Add<P5UI_210_Mall>("Mall", null, false);
-		mall.m_ItemList = Many<MallItem>("item", 8, mall.transform);
+		mall.m_ScrollPanel = (mall.m_ScrollView = Add<UIScrollView>("m_ScrollView", mall.transform)).panel;
+		mall.m_ItemList = Many<MallItem>("item", 8, mall.m_ScrollView.transform);
+		(mall.m_OptionUI = Add<UIPopupList>("m_OptionUI", mall.transform)).onChange.Add(new EventDelegate(mall, "OnOptionSelect"));
+		Button<OfferwallButton>("offerwall", mall.transform);
 		P5UI_220_Rank rank = Add<P5UI_220_Rank>("Rank", null, false);
 		rank.m_ItemList = Many<RankItem>("item", 8, rank.transform);
+		ButtonRadioSwitchPanel[] rankTabs = Many<ButtonRadioSwitchPanel>("tab", 5, rank.transform);
+		foreach (ButtonRadioSwitchPanel b in rankTabs)
+		{
+			b.type = ButtonRadioSwitchPanel.RadioSwitchType.Controller;
+			b.myTab = rank.gameObject;
+			b.ctrlrIdx = Array.IndexOf(rankTabs, b);
+			b.siblings = Array.FindAll(rankTabs, o => o != b && Array.IndexOf(rankTabs, o) / 3 == b.ctrlrIdx / 3);
+		}
 		P5UI_310_Mission mission = Add<P5UI_310_Mission>("Mission", null, false);
-		GameObject bank = Add<MjBank>("Bank", null, false).gameObject;
+		Calls(mission.m_ReceiveButton = Go("m_ReceiveButton", mission.transform), mission, "Collect");
+		MjBank bank = Add<MjBank>("Bank", null, false);
+		Calls(bank.upgradeButton = Go("upgradeButton", bank.transform), bank, "Upgrade");
+		Calls(Go("collectButton", bank.transform), bank, "Collect");
 		P5UI_200 profile = Add<P5UI_200>("Profile", null, false);
-		profile.gameObject.AddComponent<MjProfile>();
+		MjProfile me = profile.gameObject.AddComponent<MjProfile>();
+		Calls(me.fbBindButton = Go("fbBindButton", profile.transform), me, "bindFB");
+		Calls(me.gBindButton = Go("gBindButton", profile.transform), me, "bindG");
 		title.hudTitle = new[] { hud.m_TitleBack, hud.m_TitleWord };
 		title.profileTitle = new[] { profile.m_TitleBack = Add<UISprite>("m_TitleBack", profile.transform), profile.m_TitleWord1 = Add<UISprite>("m_TitleWord1", profile.transform) };
 		MjFriend friend = Add<MjFriend>("Friend", null, false);
+		ExistFriendPanel friends = Add<ExistFriendPanel>("ExistFriendPanel", friend.transform);
+		InviteFriendPanel invites = Add<InviteFriendPanel>("InviteFriendPanel", friend.transform, false);
+		SearchFriendPanel search = Add<SearchFriendPanel>("SearchFriendPanel", friend.transform, false);
+		friends.buttons = FriendRows(friends, 8);
+		invites.buttons = FriendRows(invites, 6);
+		search.buttons = FriendRows(search, 6);
+		Calls(Button<UISprite>("searchButton", search.transform).gameObject, search, "OnSearchButtonClick");
+		GameObject[] pages = { friends.gameObject, invites.gameObject, search.gameObject };
+		ButtonRadioSwitchPanel[] pageTabs = Many<ButtonRadioSwitchPanel>("tab", 3, friend.transform);
+		foreach (ButtonRadioSwitchPanel b in pageTabs)
+		{
+			b.myTab = pages[Array.IndexOf(pageTabs, b)];
+			b.siblings = Array.FindAll(pageTabs, o => o != b);
+		}
+		friends.m_CahngePageButton = pageTabs[2];
+		LeaderBoardController board = Add<LeaderBoardController>("LeaderBoard", null, false);
+		board.rowTemplate = Add<LeaderBoardRow>("row", board.transform).gameObject;
+		LeaderBoardBoardButton[] boardTabs = Many<LeaderBoardBoardButton>("type", 3, board.transform);
+		foreach (LeaderBoardBoardButton b in boardTabs)
+		{
+			b.type = (leaderboardType)Array.IndexOf(boardTabs, b);
+			b.neigbor = Array.FindAll(boardTabs, o => o != b);
+		}
+		LeaderBoardKeyButton[] keyTabs = Many<LeaderBoardKeyButton>("key", 2, board.transform);
+		foreach (LeaderBoardKeyButton k in keyTabs)
+		{
+			k.key = k == keyTabs[0] ? "playerLvl" : "coin";
+			k.neigbor = Array.FindAll(keyTabs, o => o != k);
+		}
 		BugReportController service = Add<BugReportController>("CustomerService", null, false);
 		service.myInput = Add<BugReportInput>("input", service.transform);
 		service.myInput.gameObject.AddComponent<UIInput>();
 		service.myInput.gameObject.AddComponent<BoxCollider>();
 		service.myInput.textList = service.textList = Add<UITextList>("textList", service.transform);
 
-		GameObject[] panels = { hall.gameObject, inTime.gameObject, normal.gameObject, mall.gameObject, rank.gameObject, mission.gameObject, bank,
-			profile.gameObject, friend.gameObject, mail.gameObject, service.gameObject, title.gameObject, desk.gameObject, flower.gameObject };
+		GameObject[] panels = { hall.gameObject, inTime.gameObject, normal.gameObject, mall.gameObject, rank.gameObject, mission.gameObject, bank.gameObject,
+			profile.gameObject, friend.gameObject, mail.gameObject, service.gameObject, title.gameObject, desk.gameObject, flower.gameObject, board.gameObject };
 		UISprite[] buttons = new UISprite[panels.Length];
 		for (int i = 0; i < panels.Length; i++) buttons[i] = Opens("btn" + panels[i].name, menu, panels[i]);
 		mall.myButton = buttons[3];
@@ -263,6 +317,22 @@ public static class MahjongScenes
 		profile.myButton = buttons[7];
 		friend.myButton = buttons[8];
 		Calls(Button<UISprite>("btnLogout", menu).gameObject, hud, "Logout");
+	}
+
+	// Friend list rows, each with its five buttons calling the row, reporting back to the list's panel.
+	static FriendButt[] FriendRows(MonoBehaviour panel, int n)
+	{
+		FriendButt[] rows = Many<FriendButt>("row", n, panel.transform, false);
+		foreach (FriendButt r in rows)
+		{
+			r.m_ManagerPanel = panel.gameObject;
+			Calls(r.m_deleteButton = Go("m_deleteButton", r.transform), r, "OnDelButtonClick");
+			Calls(r.m_inviteButton = Go("m_inviteButton", r.transform), r, "OnInviteButtonClick");
+			Calls(r.m_acceptButton = Go("m_acceptButton", r.transform), r, "OnAcceptButtonClick");
+			Calls(r.m_refuseButton = Go("m_refuseButton", r.transform), r, "OnRefuseButtonClick");
+			Calls(r.m_cancelButton = Go("m_cancelButton", r.transform), r, "OnCancelButtonClick");
+		}
+		return rows;
 	}
 
 	// The prototype screens, each with a button in the "Prototypes" menu that opens it.

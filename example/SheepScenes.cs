@@ -432,7 +432,7 @@ public static class SheepScenes
 		GameObject[] pages = new GameObject[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			pages[i] = Go(names[i] + "Shop", s, false);
+			pages[i] = Go(names[i] + "Shop", s, i == 0);
 			tabs[i] = Button<ButtonRadioSwitchPanel>(names[i] + "Tab", s);
 			tabs[i].myTab = pages[i];
 			tabs[i].mySprite = tabs[i].GetComponent<UISprite>();
@@ -747,8 +747,9 @@ public class KeepEmpty : MonoBehaviour
 			FieldInfo f = c.GetType().GetField(name);
 			UnityEngine.Object made = f.GetValue(c) as UnityEngine.Object;
 			f.SetValue(c, null);
-			if (made is Component mc) Destroy(mc.gameObject);
-			else if (made is GameObject g) Destroy(g);
+			// a child the wiring made for this field (a shared one elsewhere in the scene stays)
+			GameObject g = made is Component mc ? mc.gameObject : made as GameObject;
+			if (g != null && g.transform.parent == c.transform && g.name == name) Destroy(g);
 		}
 		Destroy(gameObject);
 	}

@@ -54,7 +54,7 @@ public class MailButton : MonoBehaviour {
 
                 mailPanel.setup(mailIndex);
             }
+            ispressing = false;
         }
-        ispressing = false;
     }
 }

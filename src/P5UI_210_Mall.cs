@@ -102,6 +102,7 @@ public class P5UI_210_Mall : MonoBehaviour
         UIEventListener.Get(m_LeftArrowButton).onClick = OnLeftArrowClick;
         UIEventListener.Get(m_RightArrowButton).onClick = OnRightArrowClick;
         UIEventListener.Get(m_BannerButton).onClick = OnBannerClick;
+        IxnoVex.IapController.instance.onTransactionCompleted = OnTransactionCompleted;
 
         for (int i = 0; i < m_ItemList.Length; i++)
         {

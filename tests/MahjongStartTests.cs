@@ -73,9 +73,16 @@ public class MahjongStartTests
 	public void M2_PickAStage()
 	{
 		string device = Start();
+		// A coin booster bought as the mall buys it: the hall shows its badge and the hand uses it up.
+		GameServer.itemQuery(new ItemQuery(ItemAction.buy, "ITC02", 1), null);
+		Engine.Run(0.5f);
+		MjSave.instance.FetchItem();
+		MjSave.instance.coin = GameServer.playerStats["coin"].AsInt;
 		int coin = MjSave.instance.coin;
 		Host.Do("click btnMainHall");
 		Assert.False(Shown("Mail"));
+		Assert.True(Shown("MainHall/coinUp"));
+		Assert.False(Shown("MainHall/xpUP"));
 		Assert.Equal("BTN30002a", Sprite("MainHall/stage0"));
 		Assert.Equal("BTN30002b", Sprite("MainHall/stage1"));
 		Assert.Equal("0/8", Text("MainHall/stage1/m_Condition"));
@@ -87,8 +94,10 @@ public class MahjongStartTests
 		Assert.False(Shown("MjHUD"));
 		Assert.True(Shown("MjTable"));
 		Assert.Equal(0, MainHall.activeStage);
+		Assert.Equal("ITC02", MjGameControl.coinUp);
 		Assert.Equal(coin - 3, (int)MjSave.instance.coin);
 		Engine.Run(2.5f);
+		Assert.Null(MjSave.instance.coinUp);
 		Assert.Equal(coin - 3, GameServer.playerStats["coin"].AsInt);
 		Assert.Equal(MjSave.instance.playerName, Text("MjTable/nameTag0/nameLabel"));
 

@@ -68,6 +68,7 @@ namespace UnityEngine
 				if (!i.b.destroyed && !Send(i.b, i.m, null)) Debug.LogError("Trying to Invoke method: " + i.b.GetType().Name + "." + i.m + " couldn't be called.");
 			}
 			Each("LateUpdate");
+			Visibility();
 			Input.EndFrame();
 			while (dying.Count > 0)
 			{
@@ -102,7 +103,7 @@ namespace UnityEngine
 		{
 			foreach (var g in roots.ToArray()) DestroyNow(g);
 			roots.Clear(); prefabs.Clear(); starting.Clear(); dying.Clear(); coroutines.Clear(); invokes.Clear();
-			additive.Clear(); autoMade.Clear();
+			additive.Clear(); autoMade.Clear(); seen.Clear();
 			pendingLevel = -1; building = 0; fixedTime = 0; Running = true;
 			Time.Reset(); Input.Reset(); WWW.inFlight.Clear(); Debug.History.Clear(); Application.LastURL = null;
 		}
@@ -117,8 +118,11 @@ namespace UnityEngine
 		}
 		internal static IEnumerable<GameObject> SceneObjects() => roots.ToArray().SelectMany(Tree);
 
+		// "path#N" picks the N-th active object of that path (0 first), e.g. one of several tiles.
 		internal static GameObject FindIn(string path, bool activeOnly)
 		{
+			int hash = path.LastIndexOf('#'), nth = 0;
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash); else nth = 0;
 			var parts = path.Trim('/').Split('/');
 			GameObject any = null;
 			foreach (var g in SceneObjects())
@@ -127,7 +131,7 @@ namespace UnityEngine
 				int i = parts.Length - 1;
 				for (; i >= 0 && !(t is null) && t.gameObject.name == parts[i]; i--) t = t.parent;
 				if (i >= 0) continue;
-				if (g.activeInHierarchy) return g;
+				if (g.activeInHierarchy && nth-- == 0) return g;
 				any ??= g;
 			}
 			return activeOnly ? null : any;
@@ -239,6 +243,23 @@ namespace UnityEngine
 				c.destroyed = true;
 			}
 			else o.destroyed = true;
+		}
+
+		// OnBecameVisible/OnBecameInvisible: a renderer is seen while its position falls on the screen of an enabled camera.
+		static readonly HashSet<Renderer> seen = new HashSet<Renderer>();
+		static void Visibility()
+		{
+			var cams = SceneObjects().Where(Live).Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToArray();
+			seen.RemoveWhere(r => r.destroyed);
+			foreach (var g in SceneObjects())
+				foreach (var r in g.components.OfType<Renderer>().ToArray())
+				{
+					bool now = r.enabled && Live(g) && cams.Any(c => c.WorldToScreenPoint(g.transform.position) is var p
+						&& p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height);
+					if (now == seen.Contains(r)) continue;
+					if (now) seen.Add(r); else seen.Remove(r);
+					Send(g, now ? "OnBecameVisible" : "OnBecameInvisible", null);
+				}
 		}
 
 		// ---- messages ----
