@@ -42,6 +42,7 @@ public static class Host
 				case "click": case "press": case "release":
 					var go = Engine.Find(rest);
 					if (go != null) Send(w[0], go);
+					else if (AndroidDialog.Current != null && Enum.TryParse(rest, out AndroidDialogResult a)) AndroidDialog.Current.Answer(a);
 					else if (Enum.TryParse(rest, out KeyCode key)) Input.PressKey(key);
 					else Console.WriteLine("no object " + rest);
 					break;
@@ -88,6 +89,7 @@ public static class Host
 	{
 		var sb = new StringBuilder();
 		foreach (var g in Engine.Roots) Show(g, 0, sb);
+		if (AndroidDialog.Current is AndroidDialog d) sb.AppendLine("dialog: " + d.title + " / " + d.message + " [YES " + d.yes + " | NO " + d.no + "]");
 		var played = MasterAudio.TakePlayed();
 		if (played.Count > 0) sb.Append("audio: ").AppendLine(string.Join(", ", played));
 		return sb.ToString();

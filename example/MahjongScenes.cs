@@ -66,6 +66,7 @@ public static class MahjongScenes
 	{
 		OpenPanelButton b = Button<OpenPanelButton>(name, parent);
 		b.targetPanel = panel;
+		(b.targetTab = Add<ButtonRadioSwitchPanel>("targetTab", b.transform)).siblings = new ButtonRadioSwitchPanel[0];
 		return b.GetComponent<UISprite>();
 	}
 
@@ -248,6 +249,14 @@ public static class MahjongScenes
 		P5UI_210_Mall mall = Add<P5UI_210_Mall>("Mall", null, false);
 		mall.m_ScrollPanel = (mall.m_ScrollView = Add<UIScrollView>("m_ScrollView", mall.transform)).panel;
 		mall.m_ItemList = Many<MallItem>("item", 8, mall.m_ScrollView.transform);
+		foreach (MallItem m in mall.m_ItemList)
+		{
+			Transform price = (m.m_CostRoot = Go("m_CostRoot", m.transform)).transform;
+			m.m_RealMoney = Add<UILabel>("m_RealMoney", price);
+			m.m_VirtualMoney = Add<UILabel>("m_VirtualMoney", price);
+			m.m_VirtualIcon = Add<UISprite>("m_VirtualIcon", price);
+			m.m_CountValue = Add<UILabel>("m_CountValue", (m.m_CountIcon = Add<UISprite>("m_CountIcon", m.transform)).transform);
+		}
 		(mall.m_OptionUI = Add<UIPopupList>("m_OptionUI", mall.transform)).onChange.Add(new EventDelegate(mall, "OnOptionSelect"));
 		Button<OfferwallButton>("offerwall", mall.transform);
 		P5UI_220_Rank rank = Add<P5UI_220_Rank>("Rank", null, false);
@@ -275,9 +284,9 @@ public static class MahjongScenes
 		ExistFriendPanel friends = Add<ExistFriendPanel>("ExistFriendPanel", friend.transform);
 		InviteFriendPanel invites = Add<InviteFriendPanel>("InviteFriendPanel", friend.transform, false);
 		SearchFriendPanel search = Add<SearchFriendPanel>("SearchFriendPanel", friend.transform, false);
-		friends.buttons = FriendRows(friends, 8);
-		invites.buttons = FriendRows(invites, 6);
-		search.buttons = FriendRows(search, 6);
+		friends.buttons = FriendRows(friends.m_DataScrollView = Go("m_DataScrollView", friends.transform), friends, 8);
+		invites.buttons = FriendRows(invites.m_DataScrollView = Go("m_DataScrollView", invites.transform), invites, 6);
+		search.buttons = FriendRows(search.m_DataScrollView = Go("m_DataScrollView", search.transform), search, 6);
 		Calls(Button<UISprite>("searchButton", search.transform).gameObject, search, "OnSearchButtonClick");
 		GameObject[] pages = { friends.gameObject, invites.gameObject, search.gameObject };
 		ButtonRadioSwitchPanel[] pageTabs = Many<ButtonRadioSwitchPanel>("tab", 3, friend.transform);
@@ -313,6 +322,8 @@ public static class MahjongScenes
 		for (int i = 0; i < panels.Length; i++) buttons[i] = Opens("btn" + panels[i].name, menu, panels[i]);
 		mall.myButton = buttons[3];
 		rank.myButton = buttons[4];
+		rank.myButton.GetComponent<OpenPanelButton>().targetTab = rankTabs[0];
+		buttons[8].GetComponent<OpenPanelButton>().targetTab = pageTabs[0];
 		mission.myButton = buttons[5];
 		profile.myButton = buttons[7];
 		friend.myButton = buttons[8];
@@ -320,9 +331,9 @@ public static class MahjongScenes
 	}
 
 	// Friend list rows, each with its five buttons calling the row, reporting back to the list's panel.
-	static FriendButt[] FriendRows(MonoBehaviour panel, int n)
+	static FriendButt[] FriendRows(GameObject list, MonoBehaviour panel, int n)
 	{
-		FriendButt[] rows = Many<FriendButt>("row", n, panel.transform, false);
+		FriendButt[] rows = Many<FriendButt>("row", n, list.transform, false);
 		foreach (FriendButt r in rows)
 		{
 			r.m_ManagerPanel = panel.gameObject;

@@ -30,7 +30,7 @@ public class ButtonRadioSwitchPanel : MonoBehaviour
 
 	public SubRadioSprite[] m_SubList;
 
-	private void Start()
+	private void Awake()
 	{
 		if (this.type == RadioSwitchType.Controller)
 		{
@@ -65,7 +65,7 @@ public class ButtonRadioSwitchPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same as OnPress but leaves the sprite name unchanged.
+	/// Same as OnPress.
 	/// </summary>
 	public void switchOn()
 	{
@@ -77,6 +77,7 @@ public class ButtonRadioSwitchPanel : MonoBehaviour
 		{
 			this.m_SubList[j].switchOn();
 		}
+		this.mySprite.spriteName = this.activeSprite;
 		if (this.type == RadioSwitchType.SetActive)
 		{
 			this.myTab.SetActive(true);

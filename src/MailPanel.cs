@@ -104,21 +104,16 @@ public class MailPanel : MonoBehaviour {
 		ConfirmationWindow.Create(Language.text("confirmDel"), OnConfirmDelete);
 	}
 
-	/// <summary>
-	/// The list is rebuilt at once without waiting for the server reply, so it reads
-	/// GameServer.Mail as it stands at that moment.
-	/// </summary>
 	void OnConfirmDelete(bool result){
 		if(result){
 			GameServer.updateMail(mailID, MailAction.Delete, OnMailUpdated);
 			turnBlank();
-			mailController.OnEnable();
 		}
 
 	}
 
 	void OnMailUpdated(string error, string message){
-
+		mailController.OnEnable();
 	}
 
 	public void collectReward(){

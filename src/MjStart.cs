@@ -13,6 +13,7 @@ public class MjStart : MonoBehaviour {
 	}
 
 	void Start() {
+		AndroidQuitDialog.SetActive(true);
 		MjTextureController.instance.SetWallpaper(MjSave.instance.wallpaper);
 		MjTextureController.instance.SetTile(MjSave.instance.tileback);
 		GameServer.setGame("YOUR_MAHJONG_GAME_ID");

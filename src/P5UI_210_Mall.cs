@@ -200,6 +200,7 @@ public class P5UI_210_Mall : MonoBehaviour
             MjSave.instance.FetchItem();
             TextEffect.Notice(TextLocalization.Language.text(new string[] { "getItem", to }));
             ResetDataList();
+            m_Start = 0;
             ResetItemList();
             m_ScrollPanel.transform.localPosition = new Vector3(-410.0f, 0f, 0f);
             m_ScrollPanel.clipOffset = new Vector2(410f, 0f);

@@ -42,7 +42,7 @@ public class P5UI_DeskTab : MonoBehaviour {
 		tileWallpaperKeyL.Add("PICITD01");
 		for(int i = 0; i < P5UI_210_Mall.wallpaper.Count; ++i){
 			// A wallpaper appears only when the server item list has a positive count for it.
-			if(GameServer.ItemList[P5UI_210_Mall.wallpaper[i]] != null && GameServer.ItemList[P5UI_210_Mall.wallpaper[i]].AsInt > 0)
+			if(GameServer.ItemList[P5UI_210_Mall.wallpaper[i]] != null && GameServer.ItemList[P5UI_210_Mall.wallpaper[i]].AsInt > 0 && P5UI_210_Mall.wallpaper[i] != "PICITD01")
 				tileWallpaperKeyL.Add(P5UI_210_Mall.wallpaper[i]);
 		}
 		int itemCount = tileWallpaperKeyL.Count;

@@ -30,7 +30,7 @@ public class P5UI_FlowerTab : MonoBehaviour {
 		tileTextureKeyL.Add("PICITP04");
 		for(int i = 0; i < P5UI_210_Mall.tileback.Count; ++i){
 			// A tile back appears only when the server item list has a positive count for it.
-			if(GameServer.ItemList[P5UI_210_Mall.tileback[i]] != null && GameServer.ItemList[P5UI_210_Mall.tileback[i]].AsInt > 0)
+			if(GameServer.ItemList[P5UI_210_Mall.tileback[i]] != null && GameServer.ItemList[P5UI_210_Mall.tileback[i]].AsInt > 0 && P5UI_210_Mall.tileback[i] != "PICITP04")
 				tileTextureKeyL.Add(P5UI_210_Mall.tileback[i]);
 		}
 		int itemCount = tileTextureKeyL.Count;

@@ -56,6 +56,7 @@ public class ShephardInit : MonoBehaviour {
 	
 	
 	void Start () {
+		AndroidQuitDialog.SetActive(true);
 		SystemSettings.SoundSettings.updateVolume();
 		StartCoroutine(VersionChecker("YOUR_GAME_ID"));
 		keyUpdated = false;

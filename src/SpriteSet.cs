@@ -47,7 +47,7 @@ public class SpriteSet : MBehaviour {
 		if(pressed){
 			isDragged = false;
 		}else{
-			if(!isDragged){
+			if(!isDragged && action != null){
 				action.Invoke();
 			}
 		}

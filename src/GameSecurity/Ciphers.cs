@@ -27,9 +27,14 @@ namespace GameSecurity
 
 		public static string Encrypt(string plain, string phrase)
 		{
+			return Encrypt(plain, SHA256.HashData(Encoding.UTF8.GetBytes(phrase)));
+		}
+
+		public static string Encrypt(string plain, byte[] key)
+		{
 			using (Aes aes = Aes.Create())
 			{
-				aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(phrase));
+				aes.Key = key;
 				aes.GenerateIV();
 				byte[] data = aes.EncryptCbc(Encoding.UTF8.GetBytes(plain), aes.IV);
 				byte[] all = new byte[aes.IV.Length + data.Length];

@@ -1,7 +1,3 @@
-using System;
-using System.Security.Cryptography;
-using System.Text;
-
 namespace MibeRel
 {
     /// <summary>
@@ -15,16 +11,7 @@ namespace MibeRel
 
         public static string Encrypt(string plain)
         {
-            using (Aes aes = Aes.Create())
-            {
-                aes.Key = key;
-                aes.GenerateIV();
-                byte[] data = aes.EncryptCbc(Encoding.UTF8.GetBytes(plain), aes.IV);
-                byte[] all = new byte[aes.IV.Length + data.Length];
-                aes.IV.CopyTo(all, 0);
-                data.CopyTo(all, aes.IV.Length);
-                return Convert.ToBase64String(all);
-            }
+            return GameSecurity.StringCipher.Encrypt(plain, key);
         }
     }
 }

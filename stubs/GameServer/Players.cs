@@ -104,7 +104,7 @@ namespace GameServerStandIn
 			Players.Add(p);
 			p.Mail.Add(new Letter { Id = nextMail++, Date = Now, Sender = "GM", Subject = "Welcome", Message = "Welcome! Here are some coins to start with.", RewardType = 0, RewardEnum = 0, Amount = 500 });
 			p.Mail.Add(new Letter { Id = nextMail++, Date = Now, Sender = "GM", Subject = "News", Message = "See what is new on our page.", Url = "http://www.gamestudio.example/news" });
-			p.Mail.Add(new Letter { Id = nextMail++, Date = Now, Sender = "GM", Subject = "A title", Message = "A mahjong title to show beside your name.", RewardType = 1, Item = "TLJ00001", Amount = 1 });
+			p.Mail.Add(new Letter { Id = nextMail++, Date = Now, Sender = "GM", Subject = "A title", Message = "A mahjong title to show beside your name.", RewardType = 1, Item = "TLE00006", Amount = 1 });
 			Player first = Players.Find(x => x.Resident);
 			if (first != null) first.Requests.Add(p.Id);
 			return p;
