@@ -53,8 +53,13 @@ public static class Host
 					break;
 				case "type":
 					int n = Enumerable.Range(2, w.Length - 1).FirstOrDefault(i => Engine.Find(string.Join(" ", w.Skip(1).Take(i - 1))) != null);
-					var input = n == 0 ? null : Engine.Find(string.Join(" ", w.Skip(1).Take(n - 1))).GetComponentInChildren<UIInput>();
-					if (input == null) Console.WriteLine("no input " + rest); else input.Submit(string.Join(" ", w.Skip(n)));
+					var target = n == 0 ? null : Engine.Find(string.Join(" ", w.Skip(1).Take(n - 1)));
+					string text = string.Join(" ", w.Skip(n));
+					// an input submits the text, a popup list picks it, a web view gets it as a message from its page
+					if (target?.GetComponentInChildren<UIInput>() is UIInput input) input.Submit(text);
+					else if (target?.GetComponentInChildren<UIPopupList>() is UIPopupList list) list.value = text;
+					else if (target?.GetComponentInChildren<UniWebView>() is UniWebView web) web.SendMessageFromPage(text);
+					else Console.WriteLine("no input " + rest);
 					break;
 				default: Console.WriteLine("unknown command " + w[0]); break;
 			}

@@ -259,6 +259,8 @@ public static class MahjongScenes
 		}
 		(mall.m_OptionUI = Add<UIPopupList>("m_OptionUI", mall.transform)).onChange.Add(new EventDelegate(mall, "OnOptionSelect"));
 		Button<OfferwallButton>("offerwall", mall.transform);
+		string[] packs = { "10", "60", "120", "300", "600", "850" }, prices = { "US$0.99", "US$4.99", "US$9.99", "US$24.99", "US$49.99", "US$69.99" };
+		for (int i = 0; i < packs.Length; i++) Billing.Prices["mj.gem." + packs[i]] = prices[i]; // the store's listing of the packs
 		P5UI_220_Rank rank = Add<P5UI_220_Rank>("Rank", null, false);
 		rank.m_ItemList = Many<RankItem>("item", 8, rank.transform);
 		ButtonRadioSwitchPanel[] rankTabs = Many<ButtonRadioSwitchPanel>("tab", 5, rank.transform);

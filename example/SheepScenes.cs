@@ -469,8 +469,12 @@ public static class SheepScenes
 		BuyGemTab gems = Add<BuyGemTab>("BuyGemTab", pages[3].transform);
 		Calls("BuyButton", gems.transform, gems, "confirmBuy");
 		string[] skus = { "com.shepherd.10", "com.shepherd.60", "com.shepherd.120", "com.shepherd.300", "com.shepherd.600", "com.shepherd.850" };
-		foreach (string sku in skus)
-			Button<BuyGemBut>("Gems_" + sku.Substring(sku.LastIndexOf('.') + 1), pages[3].transform).sku = sku;
+		string[] prices = { "US$0.99", "US$4.99", "US$9.99", "US$24.99", "US$49.99", "US$69.99" };
+		for (int i = 0; i < skus.Length; i++)
+		{
+			Billing.Prices[skus[i]] = prices[i]; // the store's listing of the packs
+			Button<BuyGemBut>("Gems_" + skus[i].Substring(skus[i].LastIndexOf('.') + 1), pages[3].transform).sku = skus[i];
+		}
 		gems.sku = skus[0];
 		Closes(s);
 		return shop;
@@ -616,12 +620,22 @@ public static class SheepScenes
 			p.pallet[i] = Button<WarehousePallet>("pallet" + i, p.transform);
 			p.pallet[i].mySprite = p.pallet[i].GetComponent<UISprite>();
 		}
+		p.itemTemplate = Templates(p.transform, 6);
 		p.prev = Calls("PrevButton", p.transform, p, "PageUp");
 		p.next = Calls("NextButton", p.transform, p, "PageDown");
 		Calls("SellButton", p.transform, p, "Sell");
 		Calls("UpgradeButton", p.transform, p, "Upgrade");
 		Closes(p.transform);
 		return p.gameObject;
+	}
+
+	// The hidden sprites the warehouse and workshop copy an item's shape from (W001, P101, W002, W003, P102, other).
+	static UISprite[] Templates(Transform parent, int n)
+	{
+		string[] shapes = { "wool", "milk", "yarn", "cloth", "cheese", "item" };
+		UISprite[] t = new UISprite[n];
+		for (int i = 0; i < n; i++) (t[i] = Add<UISprite>("itemTemplate" + i, parent, false)).spriteName = shapes[i];
+		return t;
 	}
 
 	static GameObject WorkshopPanel(Transform ui)
@@ -634,6 +648,7 @@ public static class SheepScenes
 			p.products[i].mySprite = p.products[i].GetComponent<UISprite>();
 			p.products[i].rarity = i;
 		}
+		p.itemTemplate = Templates(p.transform, 5);
 		p.productSwithcer = Calls("SwitchButton", p.transform, p, "SwitchProducts");
 		p.producebuttons = Go("produceButtons", p.transform);
 		Calls("MakeOne", p.producebuttons.transform, p, "MakeOne");

@@ -23,7 +23,7 @@ public class BuyGemTab : MonoBehaviour {
     {
         if (error != null)
         {
- 
+            TextEffect.Notice(error);
             return;
         }
         bool flag = false;

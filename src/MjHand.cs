@@ -1600,7 +1600,7 @@ WTF:    AlignTile ();
         SortTile ();
 
         if (seat > 0) {
-            yield return AiTurnSequence ();
+            yield return StartCoroutine (AiTurnSequence (true));
         } else {
             yield return StartCoroutine (drawSequence (true));
         }

@@ -10,6 +10,7 @@ public class MjStart : MonoBehaviour {
 
 	void Awake() {
 		MjSave.load();
+		TelroTro.AdsController.init("YOUR_AD_APP_ID_2");
 	}
 
 	void Start() {

@@ -400,6 +400,7 @@ public class SaveData
 		newSheep.favefood = sheep.favefood;
 		newSheep.knownfood = sheep.knownfood;
 		newSheep.status = 1;
+		newSheep.hungerUpdate();
 		// The old sheep is removed last, after the new one is in Sheeps.
 		RemoveSheep(sheep);
 		return newSheep;

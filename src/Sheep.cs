@@ -146,13 +146,14 @@ public class Sheep : MBehaviour
 	}
 	
 	/// <summary>
-	/// Picks a new random action every 2 to 4 seconds, skipping while held or heading to food.
+	/// Picks a new random action every 2 to 4 seconds, skipping while held, heading to food or
+	/// parked in a building.
 	/// </summary>
 	private IEnumerator AiLoop()
 	{
 		while (true)
 		{
-			if (!picked && !feeding)
+			if (!picked && !feeding && status < (int)Status.HellWar)
 			{
 				switch (Random.Range(0, 3))
 				{
@@ -939,6 +940,7 @@ public class Sheep : MBehaviour
 		// Parked far below the scene instead of being destroyed; BackFromGrave places it back in
 		// its zone.
 		transform.position = new Vector3(0f, -100f, transform.position.z);
+		state = AiState.idle;
 	}
 	
 	public void BackFromGrave()

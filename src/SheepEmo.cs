@@ -56,6 +56,7 @@ public class SheepEmo : MonoBehaviour
 				currentSprite.SetActive(false);
 			}
 			
+			sleepSprite.SetActive(false);
 			bubbleSprite.SetActive(true);
 			
 			switch (newState)

@@ -439,10 +439,12 @@ public class TouchBackground : MonoBehaviour
 				this.momentum.x = 0f;
 				this.bounce = -2;
 			}
+			if (this.bounce != 0)
+				nextMomentum.x = this.momentum.x;
 			float delta = this.momentum.x;
 			this.CamTrans.position += this.CamTrans.right * delta;
 			// nextMomentum keeps the unclamped value minus what was applied, so excess speed
-			// carries into later frames.
+			// carries into later frames, except near a stopper.
 			nextMomentum.x -= delta;
 		}
 		if (this.momentum.y != 0f)

@@ -73,9 +73,9 @@ public class Warehouse : MonoBehaviour
 
 		for(int i=0; i<8; i++)
 		{
-			// Slots past maxStack are hidden outright; slots below it but past the stored stacks
+			// Slots past maxSlot are hidden outright; slots below it but past the stored stacks
 			// show an empty pallet.
-			if(page*8+i>=Warehouse.maxStack)
+			if(page*8+i>=Warehouse.maxSlot)
 			{
 				pallet[i].HidePallet();
 			}

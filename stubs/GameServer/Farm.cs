@@ -186,8 +186,8 @@ namespace GameServerStandIn
 				r.Add(new Rate { From = "gem", To = "coin", Pay = 120, Receive = 140000 });
 				for (int i = 1; i <= 5; i++)
 				{
-					r.Add(new Rate { From = "gem", To = "PICITD0" + i, Pay = 10 * i, Receive = 1 });
-					r.Add(new Rate { From = "coin", To = "PICITP0" + i, Pay = 5000 * i, Receive = 1 });
+					r.Add(new Rate { From = "gem", To = "PICITD0" + i, Pay = 5 * i, Receive = 1 });
+					r.Add(new Rate { From = "coin", To = "PICITP0" + i, Pay = 2000 * i, Receive = 1 });
 				}
 				for (int i = 0; i < 9; i++)
 				{
