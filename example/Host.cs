@@ -94,6 +94,7 @@ public static class Host
 	{
 		var sb = new StringBuilder();
 		foreach (var g in Engine.Roots) Show(g, 0, sb);
+		if (UITooltip.text != null) sb.AppendLine("tooltip: " + UITooltip.text.Replace("\n", "\\n"));
 		if (AndroidDialog.Current is AndroidDialog d) sb.AppendLine("dialog: " + d.title + " / " + d.message + " [YES " + d.yes + " | NO " + d.no + "]");
 		var played = MasterAudio.TakePlayed();
 		if (played.Count > 0) sb.Append("audio: ").AppendLine(string.Join(", ", played));
@@ -109,6 +110,8 @@ public static class Host
 		if (On(g.GetComponent<UISprite>()) is UISprite s) sb.Append(" sprite=").Append(s.spriteName);
 		if (On(g.GetComponent<UI2DSprite>()) is UI2DSprite s2 && s2.sprite2D != null) sb.Append(" sprite=").Append(s2.sprite2D.name);
 		if (g.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.enabled && r.sprite != null) sb.Append(" sprite=").Append(r.sprite.name);
+		// a world object's screen point, to aim press and drag at it
+		if (g.layer >= 8 && Camera.main != null && g.GetComponent<Collider>() is Collider col && col.enabled) { var sp = Camera.main.WorldToScreenPoint(g.transform.position); sb.Append(" at=").Append((int)sp.x).Append(',').Append((int)sp.y); }
 		if (On(g.GetComponent<UITexture>()) is UITexture tx && tx.mainTexture != null) sb.Append(" texture=").Append(tx.mainTexture.name);
 		if (On(g.GetComponent<UIInput>()) is UIInput i) sb.Append(" input=\"").Append(i.value).Append('"');
 		if (On(g.GetComponent<UIProgressBar>()) is UIProgressBar p) sb.Append(" value=").Append(p.value.ToString("0.##", CultureInfo.InvariantCulture));

@@ -521,6 +521,8 @@ public static class SheepScenes
 			tabs[i].myTab = p.gameObject;
 			tabs[i].ctrlrIdx = i;
 			tabs[i].mySprite = tabs[i].GetComponent<UISprite>();
+			tabs[i].activeSprite = "tabOn";
+			tabs[i].inactiveSprite = "tabOff";
 			tabs[i].m_SubList = new SubRadioSprite[0];
 		}
 		for (int i = 0; i < tabs.Length; i++)
@@ -562,7 +564,12 @@ public static class SheepScenes
 		p.myPanel = Add<UIPanel>("scroll", p.transform);
 		p.panelTrans = p.myPanel.transform;
 		p.buttons = new TrophyButt[7];
-		for (int i = 0; i < 7; i++) p.buttons[i] = Add<TrophyButt>("trophy" + i, p.myPanel.transform);
+		for (int i = 0; i < 7; i++)
+		{
+			TrophyButt b = p.buttons[i] = Add<TrophyButt>("trophy" + i, p.myPanel.transform);
+			b.collectButton = Calls("collectButton", b.transform, b, "Collect").GetComponent<UISprite>();
+			Box(b.collectButton.gameObject, new Vector3(100f, 40f, 1f));
+		}
 		Closes(p.transform);
 		return p.gameObject;
 	}

@@ -51,6 +51,7 @@ public class BreedingRoom : MonoBehaviour
         // A value of -1 on either index means that side has no sheep; RefreshPrice and StartBreed
         // rely on it.
         ramIdx = eweIdx = -1;
+        countingDown = false;
 
         workshopStatus.text = string.Empty;
 

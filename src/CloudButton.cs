@@ -7,17 +7,22 @@ public class CloudButton : MonoBehaviour {
 	UISprite mySprite;
 	void Start(){
 		mySprite = GetComponent<UISprite>();
+		on = SystemSettings.SettingData.instance.cloudSave == 1;
+		mySprite.color = on ? Color.white : Color.grey;
 	}
 
 	/// <summary>
-	/// On release it only plays the click. The sprite is not reset to white and the on field is not
-	/// used.
+	/// A release turns the cloud load at login on or off (grey while off) and saves the choice.
 	/// </summary>
 	void OnPress( bool pressed ){
 		if( pressed ){
 			mySprite.color = Color.grey;
 		} else {
 			DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Click");
+			on = !on;
+			SystemSettings.SettingData.instance.cloudSave = on ? 1 : 0;
+			mySprite.color = on ? Color.white : Color.grey;
+			SaveData.save();
 		}
 	}
 }

@@ -20,9 +20,13 @@ public class DialogWindow : MonoBehaviour {
 		ShowNext();
 	}
 
+	// Lines still queued belong to the scene that is going away.
 	void OnDestroy(){
-		if(instance == this)
-			instance = null;
+		if(instance != this)
+			return;
+		instance = null;
+		queue.Clear();
+		listeners = null;
 	}
 
 	public static void Add(DialogData dialog){

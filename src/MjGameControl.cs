@@ -471,7 +471,7 @@ public class MjGameControl : MBehaviour
         // is picked, the index is stepped back and the draw is repeated.
         for (int a = 1; a < 4; a++)
         {
-            if(ranking == null)
+            if(ranking == null || ranking.Length < 2)
                 playerNames[a] = "MjPlayer" + Random.Range(1001, 9999).ToString();
             else
             {
@@ -1158,6 +1158,7 @@ public class MjGameControl : MBehaviour
         {
             if (players[(turn + a) % 4].reachFace.Contains(face))
             {
+                oldTurn = turn;
                 return (turn + a) % 4;
             }
         }

@@ -1503,6 +1503,7 @@ WTF:    AlignTile ();
                 kongSprites.Add(KongTile.SetFace(tiles[idx].sprite, transform, kongPos(i / 3)));
                 tiles[idx] = 0;
                 sprites[idx].Release();
+                AlignTile ();
 
                 // QGH!
 				int robber = MjGameControl.instance.RobKongCheck (tile.face);

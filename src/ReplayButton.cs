@@ -100,11 +100,14 @@ public class ReplayButton : MonoBehaviour {
 				break;
 			case ReplayEnum.questlog:
 				if(SaveData.instance.currentMission != ShepherdMissionEnum.none){
-					// Only coin missions get their own title here; every other mission is shown
-					// under the grow heading.
+					// The same groups as MissionTab and ShepherdMission.Generate.
 					string largeMission = "growMission";
 					if(SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
 						largeMission = "coinMission";
+					else if(SaveData.instance.currentMission > ShepherdMissionEnum.sellCheese5)
+						largeMission = "breedMission";
+					else if(SaveData.instance.currentMission > ShepherdMissionEnum.evolve15)
+						largeMission = "productMission";
 					// The mission title is passed in as an argument to the dialog text.
 					DialogWindow.Add(TextLocalization.Language.dialog("A059", TextLocalization.Language.text(largeMission), null));
 					DialogWindow.Add(TextLocalization.Language.dialog("A060", TextLocalization.Language.text(SaveData.instance.currentMission.ToString()), null));

@@ -384,10 +384,9 @@ public class SaveData
 	public Sheep SpeedGrow(Sheep sheep) {
 		int id = int.Parse(sheep.sheepID);
 		Sheep newSheep = SheepSpawner.AddSheep(sheep.breedName);
-		// Fields are copied after AddSheep, so its name tag still shows the name AddSheep gave,
-		// which may differ from the copied sheepName.
-		instance.AddSheep(newSheep, id);
+		// The name goes first, so AddSheep keeps it and its name tag shows it.
 		newSheep.sheepName = sheep.sheepName;
+		instance.AddSheep(newSheep, id);
 		newSheep.breedName = sheep.breedName;
 		newSheep.happiness = sheep.happiness;
 		newSheep.hunger = sheep.hunger;

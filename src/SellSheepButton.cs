@@ -59,6 +59,7 @@ public class SellSheepButton : MonoBehaviour {
 				//release Market>Pets
 				GameServer.galleryQuery(breedName, onGalleryUpdate);
 
+				if(SaveData.instance.salesDate != GameServer.ServerTime.ToString("MM-dd-yyyy")) SaveData.instance.dailyRevenue = 0;
 				SaveData.instance.dailyRevenue += price;
 				if(SaveData.instance.dailyRevenue > SaveData.instance.dailyRevenueHi){
 					SaveData.instance.dailyRevenueHi = SaveData.instance.dailyRevenue;

@@ -235,8 +235,9 @@ public class Warehouse : MonoBehaviour
 		ShepherdMission.AddCoinEarned(int.Parse(message));
 		ShepherdMission.AddProductSold(tempItem, tempCnt);	
 		
-		// Daily revenue accumulates, and the high mark only rises; that high mark is what goes to
-		// the stats service.
+		// Daily revenue accumulates from the first sale of the day, and the high mark only rises;
+		// that high mark is what goes to the stats service.
+		if(SaveData.instance.salesDate != ElbeTix.GameServer.ServerTime.ToString("MM-dd-yyyy")) SaveData.instance.dailyRevenue = 0;
 		SaveData.instance.dailyRevenue = (GameSecurity.safeInt)((int)SaveData.instance.dailyRevenue + int.Parse(message));
 		if((int)SaveData.instance.dailyRevenue > (int)SaveData.instance.dailyRevenueHi)
 			SaveData.instance.dailyRevenueHi = SaveData.instance.dailyRevenue;
@@ -389,6 +390,7 @@ public class Workshop : MonoBehaviour
 	}
 	private void OnEnable()
 	{
+		countingDown = false;
 		workshopName.text = TextLocalization.Language.text(BuildController.LastBuilding.type);
 		material = string.Empty;
 		
