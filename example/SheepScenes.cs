@@ -30,6 +30,13 @@ public static class SheepScenes
 				Engine.Prefabs["Sheep/" + model] = () => SheepModel(model, alive);
 				Engine.Prefabs["SheepSprite/" + model] = () => SheepPicture(model);
 			}
+		// the old and ghost models, which are no breeds
+		foreach (string model in new[] { "ZZ00999", "ZZ00994" })
+		{
+			string m = model;
+			Engine.Prefabs["Sheep/" + m] = () => SheepModel(m, true);
+			Engine.Prefabs["SheepSprite/" + m] = () => SheepPicture(m);
+		}
 		JSONNode feeds = JSON.Parse(((TextAsset)Resources.Load("Config/feedCfg")).text);
 		for (int i = 0; i < feeds.Count; i++)
 		{

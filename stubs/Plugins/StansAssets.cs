@@ -72,7 +72,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		if (player == null) player = new GooglePlayerTemplate("local-test-player", "Test Player");
 	}
 
-	public void ShowAchievementsUI() { achievementsUIShown++; }
+	public void ShowAchievementsUI() { achievementsUIShown++; Debug.Log("[Google Play] achievements shown"); }
 
 	public void UnlockAchievementById(string achievementId) { GetAchievement(achievementId).state = GPAchievementState.STATE_UNLOCKED; }
 

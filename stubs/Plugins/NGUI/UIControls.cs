@@ -124,7 +124,11 @@ public class UIProgressBar : UIWidgetContainer
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
-public class UISlider : UIProgressBar { }
+public class UISlider : UIProgressBar
+{
+	// dragging the thumb along a 200-pixel track moves the value
+	void OnDrag(Vector2 delta) { value += delta.x / 200f; }
+}
 
 public class UIPopupList : UIWidgetContainer
 {
