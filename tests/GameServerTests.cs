@@ -1,16 +1,16 @@
 // The game-server client (ElbeTix.GameServer over MibeRel.TcpNetwork) against the stand-in server on loopback.
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using ElbeTix;
 using MibeRel;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class GameServerTests
 {
-	readonly GameServerStandIn.Server server = StandInServer.Get();
+	readonly GameServerStandIn.Server server = StandInServer;
 
 	// A fresh device with its own prefs, logged out, holding a key fetched from the server.
 	public GameServerTests()
@@ -18,7 +18,7 @@ public class GameServerTests
 		Engine.Reset();
 		GameServer.Release();
 		GameServer.setGame("YOUR_GAME_ID");
-		PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "gs-prefs-" + Guid.NewGuid().ToString("N"));
+		PlayerPrefs.Folder = NewDevice();
 		Assert.Null(Call(GameServer.updatePKey).err);
 		TcpNetwork.instance.setkey();
 	}

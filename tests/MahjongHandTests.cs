@@ -3,23 +3,20 @@
 // (M3's hand is the whole hand run to its end).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using ElbeTix;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MahjongHandTests
 {
-	readonly GameServerStandIn.Server server = StandInServer.Get();
 	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 	static MjGameControl Gc { get { return MjGameControl.instance; } }
 	static List<int> Wall { get { return (List<int>)typeof(MjGameControl).GetField("drawPool", Any).GetValue(null); } }
 	static void Set(object o, string field, object v) { o.GetType().GetField(field, Any).SetValue(o, v); }
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
-	static string Text(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
 
 	// Tiles as "1m 2s 3p" (characters, bamboo, circles), winds E S W N, dragons C F P (中發白), flowers f1-f8;
 	// repeated faces take the next copy's value.
@@ -34,21 +31,6 @@ public class MahjongHandTests
 		}).ToArray();
 	}
 	static int F(string tile) { return ((MjTile)T(tile)[0]).face; }
-
-	// Starts the game as the example does, with a fresh device, and runs the login.
-	static void Start()
-	{
-		Engine.Reset();
-		MjSave.Reset();
-		typeof(SystemSettings.SettingData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		MjGameControl.GameMode = GameMode.SinglePlayer;
-		MjGameControl.chain = 0;
-		PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "mjhand-prefs-" + Guid.NewGuid().ToString("N"));
-		Engine.SharedInScene = t => t == typeof(Camera) || t.Assembly != typeof(Engine).Assembly;
-		Host.Start("mahjong");
-		Engine.Run(3f);
-	}
 
 	// Picks the first stage, as a player does, and runs frames until the deal ends. The dealer is made
 	// seat `dealer` while the banner shows (the dice chose one already) and the wall loses its flowers.
@@ -96,7 +78,7 @@ public class MahjongHandTests
 	[Fact]
 	public void M3_PlayAHand()
 	{
-		Start();
+		StartMahjong();
 		Table();
 		// The dice chose the dealer: seventeen tiles there, sixteen elsewhere, flowers set aside and replaced.
 		int east = MjGameControl.east;
@@ -115,7 +97,7 @@ public class MahjongHandTests
 	[Fact]
 	public void M4_ScoreAndResult()
 	{
-		Start();
+		StartMahjong();
 		Table(0);
 		int coin = MjSave.instance.coin;
 		// The dealer's seventeen tiles are made a complete hand: self-win is offered before the first discard.
@@ -150,7 +132,7 @@ public class MahjongHandTests
 	[Fact]
 	public void M5_InGameBar()
 	{
-		Start();
+		StartMahjong();
 		// With no leaderboard loaded (as offline) the opponents get made-up names.
 		((System.Collections.IDictionary)typeof(GameServer).GetField("boards", Any).GetValue(null)).Clear();
 		Table();
@@ -178,7 +160,7 @@ public class MahjongHandTests
 	// The table with no game running, seat `east` dealing, in the east round, some way into the hand.
 	static void Bare(int east)
 	{
-		Start();
+		StartMahjong();
 		MainHall.activeStage = 0;
 		MainHall.extraStage = -1;
 		MjGameControl.coinUp = MjGameControl.xpUp = null;

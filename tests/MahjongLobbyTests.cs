@@ -1,39 +1,20 @@
 // The mahjong lobby's panels, M7-M19: each run from scene 0 through the host's commands, with the
 // game-server stand-in in this process.
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElbeTix;
 using SimpleJSON;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.Ads;
 using Xunit;
+using static TestGame;
 using L = TextLocalization.Language;
 
 public class MahjongLobbyTests
 {
-	readonly GameServerStandIn.Server server = StandInServer.Get();
+	readonly GameServerStandIn.Server server = StandInServer;
 
-	// Starts the game as the example does on a device (a PlayerPrefs folder); 3 s: login, check-in, mail.
-	static string Start(string device = null)
-	{
-		device = device ?? Path.Combine(Path.GetTempPath(), "mj-lobby-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset();
-		MjSave.Reset();
-		typeof(SystemSettings.SettingData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		PlayerPrefs.Folder = device;
-		Engine.SharedInScene = t => t == typeof(Camera) || t.Assembly != typeof(Engine).Assembly;
-		Host.Start("mahjong");
-		Engine.Run(3f);
-		return device;
-	}
-
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
-	static string Text(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
-	static string Sprite(string name) { return Engine.Find(name).GetComponent<UISprite>().spriteName; }
 	static int Active(string parent, string child)
 	{
 		Transform t = Engine.Find(parent).transform;
@@ -58,7 +39,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M7_Mall()
 	{
-		Start();
+		StartMahjong();
 		int gem = Gem, coin = Coin;
 		Host.Do("click btnMall");
 		Assert.Equal("10,000", Text("Mall/m_ScrollView/item0/m_CountIcon/m_CountValue"));
@@ -122,7 +103,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M8_Ranking()
 	{
-		Start();
+		StartMahjong();
 		GameServerStandIn.Player best = server.Players.OrderByDescending(p => p.Farms.ContainsKey("mj") ? p.Farms["mj"].Get("coin") : -1).First();
 		Host.Do("click btnRank");
 		Assert.Equal("1", Text("Rank/item0/m_RankValue"));
@@ -150,7 +131,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M9_Missions()
 	{
-		Start();
+		StartMahjong();
 		Host.Do("click btnMission");
 		Assert.Equal("贏得牌局\n(0/1)", Text("Mission/m_MissionInfo"));
 		Assert.Equal("1,000", Text("Mission/CoinValue"));
@@ -178,7 +159,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M10_CoinBank()
 	{
-		Start();
+		StartMahjong();
 		server.Shift = TimeSpan.FromHours(3);
 		try
 		{
@@ -205,7 +186,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M11_Profile()
 	{
-		Start();
+		StartMahjong();
 		foreach (GameServerStandIn.Player p in server.Players) p.FbId = p.GoogleId = string.Empty;
 		Host.Do("click btnProfile");
 		string stats = Text("Profile/playerStats");
@@ -220,7 +201,7 @@ public class MahjongLobbyTests
 		Assert.Equal(GameServer.testGoogleID, GameServer.playerInfo.googleID);
 		Host.Do("click Profile/m_InviteButton");
 		Host.Do("click Profile/m_ShareButton");
-		GameServerStandIn.Player me = server.Players.Find(p => p.Pid == GameServer.playerInfo.pid);
+		GameServerStandIn.Player me = PlayerOnServer;
 		Assert.Equal(3, me.Invites);
 		Assert.Equal(1, me.Shares);
 	}
@@ -228,7 +209,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M12_Title()
 	{
-		Start();
+		StartMahjong();
 		// The title that came by mail.
 		Host.Do("click Mail/scrollView/mail0(Clone)#1");
 		Host.Do("click Mail/attachment/collectButton");
@@ -247,7 +228,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M13_TableSkins()
 	{
-		Start();
+		StartMahjong();
 		// Owned: the default wallpaper and tile back too, each listed once.
 		foreach (string item in new[] { "PICITD01", "PICITD02", "PICITP04", "PICITP01" })
 			GameServer.itemQuery(new ItemQuery(ItemAction.buy, item, 1), null);
@@ -276,7 +257,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M14_SettingsBar()
 	{
-		string device = Start();
+		string device = StartMahjong();
 		Host.Do("click MjHUD/SysSettingBar/m_SettingButton");
 		Engine.Run(0.5f);
 		Assert.Equal(new Vector3(0, -200, 0), Engine.Find("MjHUD/SysSettingBar/m_MovePanel").transform.localPosition);
@@ -295,7 +276,7 @@ public class MahjongLobbyTests
 		Engine.Run(0.5f);
 		Assert.False(Shown("MjHUD/SysSettingBar/m_fuctionGroup"));
 		// Saved: the next start has them.
-		Start(device);
+		StartMahjong(device);
 		Host.Do("click MjHUD/SysSettingBar/m_SettingButton");
 		Assert.Equal("OFF", Text("MjHUD/SysSettingBar/m_musicSwitch"));
 		Assert.Equal("OFF", Text("MjHUD/SysSettingBar/m_soundSwitch"));
@@ -315,9 +296,9 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M15_Friends()
 	{
-		string other = Start();
+		string other = StartMahjong();
 		string otherNick = GameServer.playerInfo.nick, otherID = GameServer.playerInfo.pid;
-		string device = Start();
+		string device = StartMahjong();
 		string nick = GameServer.playerInfo.nick, id = GameServer.playerInfo.pid;
 		const string list = "Friend/ExistFriendPanel/m_DataScrollView/";
 		// Bella asked at sign-up: accept.
@@ -344,10 +325,10 @@ public class MahjongLobbyTests
 		Assert.Single(GameServer.FriendList);
 
 		// The other player asks back; refused after the confirm.
-		Start(other);
+		StartMahjong(other);
 		Host.Do("click btnFriend");
 		Search(id, nick);
-		Start(device);
+		StartMahjong(device);
 		Host.Do("click btnFriend");
 		Assert.Equal(otherNick, Text(list + "row1/m_nickName"));
 		Host.Do("click " + list + "row1/m_refuseButton");
@@ -359,7 +340,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M16_Mail()
 	{
-		Start();
+		StartMahjong();
 		int coin = Coin;
 		// The first unread mail is open at start; read it and collect its coins.
 		Host.Do("click Mail/mail0");
@@ -388,7 +369,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M17_CustomerService()
 	{
-		Start();
+		StartMahjong();
 		string me = MjSave.instance.playerName;
 		string greet = "[FF0000]" + L.text("bugreportGreet") + "[-]";
 		Host.Do("click btnCustomerService");
@@ -413,7 +394,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M18_OfferwallAndRewardedVideo()
 	{
-		Start();
+		StartMahjong();
 		TelroTro.AdsController.init("YOUR_AD_APP_ID_2"); // as the sheep start does; the mahjong start does not
 		AndroidNativeUtility.InstalledPackages.Clear();
 		Host.Do("click btnMall");
@@ -454,7 +435,7 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M19_Leaderboards()
 	{
-		Start();
+		StartMahjong();
 		Host.Do("click btnLeaderBoard");
 		Assert.Equal(L.text("playerLvl") + L.text("ldrboard"), Text("LeaderBoard/boardName"));
 		int myRank = GameServer.readMyRank("playerLvl");

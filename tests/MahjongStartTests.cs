@@ -1,41 +1,16 @@
 // The mahjong game's start: M1 start-up and lobby, M2 stage choice, M20 log out, M21 prototype screens,
 // each run from scene 0 through the host's commands with the game-server stand-in in this process.
-using System;
-using System.IO;
-using System.Reflection;
 using ElbeTix;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MahjongStartTests
 {
-	readonly GameServerStandIn.Server server = StandInServer.Get();
-
-	// Starts the game as the example does, on a device (a PlayerPrefs folder), and runs 3 s: login,
-	// the day's check-in (dice spin 1 s) and the mail.
-	static string Start(string device = null)
-	{
-		device = device ?? Path.Combine(Path.GetTempPath(), "mj-prefs-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset();
-		MjSave.Reset();
-		typeof(SystemSettings.SettingData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		MjGameControl.GameMode = GameMode.SinglePlayer;
-		PlayerPrefs.Folder = device;
-		Engine.SharedInScene = t => t == typeof(Camera) || t.Assembly != typeof(Engine).Assembly;
-		Host.Start("mahjong");
-		Engine.Run(3f);
-		return device;
-	}
-
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
-	static string Text(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
-	static string Sprite(string name) { return Engine.Find(name).GetComponent<UISprite>().spriteName; }
-
 	[Fact]
 	public void M1_StartUpAndLobby()
 	{
-		string device = Start();
+		string device = StartMahjong();
 		Assert.Equal(GameServer.playerInfo.nick, Text("MjHUD/m_PlayerName"));
 		Assert.Equal("1", Text("MjHUD/m_LevelValue"));
 		Assert.Equal(GameServer.playerStats["gem"].AsInt.ToString(), Text("MjHUD/m_StoneValue"));
@@ -58,7 +33,7 @@ public class MahjongStartTests
 		MjSave.save();
 		Engine.Run(0.5f);
 		int coin = MjSave.instance.coin;
-		Start(device);
+		StartMahjong(device);
 		Assert.Equal(name, Text("MjHUD/m_PlayerName"));
 		Assert.Equal("TLECMN00", Sprite("MjHUD/m_TitleBack"));
 		Assert.Equal("TLE00000", Sprite("MjHUD/m_TitleWord"));
@@ -72,7 +47,7 @@ public class MahjongStartTests
 	[Fact]
 	public void M2_PickAStage()
 	{
-		string device = Start();
+		string device = StartMahjong();
 		// A coin booster bought as the mall buys it: the hall shows its badge and the hand uses it up.
 		GameServer.itemQuery(new ItemQuery(ItemAction.buy, "ITC02", 1), null);
 		Engine.Run(0.5f);
@@ -102,7 +77,7 @@ public class MahjongStartTests
 		Assert.Equal(MjSave.instance.playerName, Text("MjTable/nameTag0/nameLabel"));
 
 		// The special stage plays at its difficulty with the boosters of the "estage" text.
-		Start(device);
+		StartMahjong(device);
 		Host.Do("click btnP5UI_301_InTime");
 		Assert.Equal("特別關卡", Text("P5UI_301_InTime/item0/m_StageName"));
 		Host.Do("click P5UI_301_InTime/item0");
@@ -110,7 +85,7 @@ public class MahjongStartTests
 		Assert.Equal(19, MainHall.activeStage);
 		Assert.Equal("ITC01", MjGameControl.coinUp);
 
-		Start(device);
+		StartMahjong(device);
 		Host.Do("click btnP5UI_300_NormalGame");
 		Host.Do("click P5UI_300_NormalGame/item0");
 		Assert.False(Shown("P5UI_300_NormalGame"));
@@ -121,7 +96,7 @@ public class MahjongStartTests
 	[Fact]
 	public void M20_LogOutAndRestart()
 	{
-		Start();
+		StartMahjong();
 		string pid = GameServer.playerInfo.pid;
 		Host.Do("click btnLogout");
 		Assert.Equal(TextLocalization.Language.text("confirmLogout2"), Text("ConfirmationWindow/window/description"));
@@ -144,7 +119,7 @@ public class MahjongStartTests
 	[Fact]
 	public void M21_PrototypeScreens()
 	{
-		Start();
+		StartMahjong();
 		// screen, a button on it, what it logs
 		string[,] screens = {
 			{ "P5UI_000", "m_GPButton", "P5UI_000 OnGPClick" }, { "P5UI_001", "m_PrintButton", "P5UI_001 OnPrintClick" },

@@ -1,19 +1,16 @@
 // M6: multiplayer mahjong through the stand-in server's rooms, played from the lobby as a player would.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElbeTix;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MultiplayerTests
 {
-	readonly GameServerStandIn.Server server = StandInServer.Get();
+	readonly GameServerStandIn.Server server = StandInServer;
 
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
-	static string Text(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
 	static int Face(int v) { return v > 136 ? v - 103 : (v - 1) / 4; }
 
 	// Seat k (counted from the dealer) holds five triplets (faces 5k..5k+4) and one face 20+k; the dealer
@@ -75,15 +72,8 @@ public class MultiplayerTests
 	[Fact]
 	public void M6_MultiplayerMatches()
 	{
-		Engine.Reset();
-		MjSave.Reset();
-		typeof(SystemSettings.SettingData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "mj-prefs-" + Guid.NewGuid().ToString("N"));
-		Engine.SharedInScene = t => t == typeof(Camera) || t.Assembly != typeof(Engine).Assembly;
-		Host.Start("mahjong");
-		Engine.Run(3f);
-		GameServerStandIn.Player player = server.Players.Find(p => p.Pid == GameServer.playerInfo.pid);
+		StartMahjong();
+		GameServerStandIn.Player player = PlayerOnServer;
 
 		// A single match: three residents join, the hand is dealt and played to the player's self-drawn win.
 		server.NextWall = ReadyWall();

@@ -2,13 +2,13 @@
 // a player would see. Scene 90 is this file's own scene table entry.
 using System;
 using System.Linq;
-using System.Reflection;
 using DarkTonic.MasterAudio;
 using SimpleMath;
 using UnityEngine;
 using UnityEngine.UI;
 using WaypointSystem;
 using Xunit;
+using static TestGame;
 
 public class SharedScriptsTests
 {
@@ -44,10 +44,7 @@ public class SharedScriptsTests
 		return b;
 	}
 
-	static bool Shown(string path) => Engine.Find(path) is GameObject g && g.activeInHierarchy;
-	static string Sprite(string path) => Engine.Find(path).GetComponent<UISprite>().spriteName;
 	static UILabel LabelWith(string text) => Engine.Roots.SelectMany(r => r.GetComponentsInChildren<UILabel>(true)).First(l => l.text == text);
-	static void Static(Type t, string field, object value) => t.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 	static void Near(Vector3 want, Vector3 got, float eps = 0.01f) => Assert.True((want - got).magnitude < eps, "want " + want + " got " + got);
 	static void Near(Color want, Color got) => Assert.True(Math.Abs(want.r - got.r) + Math.Abs(want.g - got.g) + Math.Abs(want.b - got.b) + Math.Abs(want.a - got.a) < 0.01f,
 		$"want {want.r},{want.g},{want.b},{want.a} got {got.r},{got.g},{got.b},{got.a}");
@@ -66,7 +63,7 @@ public class SharedScriptsTests
 			te.noticeLabel = Add<UILabel>("notice", te.transform);
 			te.noticeLabel.alpha = 0f;
 		});
-		Static(typeof(TextEffect), "queueTime", 0f);
+		SetStatic(typeof(TextEffect), "queueTime", 0f);
 		UILabel notice = te.noticeLabel;
 		TextEffect.Notice("Saved");
 		TextEffect.Notice("New Mail!");
@@ -265,7 +262,7 @@ public class SharedScriptsTests
 	[Fact]
 	public void H3_Effects()
 	{
-		Static(typeof(NguiUtilCoroutine), "_init", false);
+		SetStatic(typeof(NguiUtilCoroutine), "_init", false);
 		Engine.Prefabs["GFX/testWin"] = () => { GFX g = new GameObject("testWin").AddComponent<GFX>(); g.lifeTime = 0.5f; return g.gameObject; };
 		Camera worldCam = null, uiCam = null;
 		GameObject sheep = null;
@@ -442,9 +439,9 @@ public class SharedScriptsTests
 	{
 		foreach (Type t in new[] { typeof(AspectRatioFixer), typeof(CamAspectRatioAdjust) })
 		{
-			Static(t, "init", false);
-			Static(t, "needFix", false);
-			Static(t, "fixRate", 1f);
+			SetStatic(t, "init", false);
+			SetStatic(t, "needFix", false);
+			SetStatic(t, "fixRate", 1f);
 		}
 		Screen.width = 768;
 		Screen.height = 1024;
@@ -719,7 +716,7 @@ public class SharedScriptsTests
 		Assert.False(TouchBackground.CloseWalkable(sheep, new Vector3(2, 5, 0), 0.5f, 0).canWalk);
 
 		// Delays on unscaled time (the game may be paused) and a delayed hide; the mahjong scoring's bit and array helpers.
-		Static(typeof(GoUtilLoop), "_init", false);
+		SetStatic(typeof(GoUtilLoop), "_init", false);
 		int called = 0;
 		Time.timeScale = 0f;
 		GoUtil.Delay(() => called++, 0.5f);

@@ -1,76 +1,38 @@
 // The farm's life: S4 farm start, S5 sheep life, S6 feed, S7 tap or hold, S8 ranch and barn, S21 zones and
 // camera, each played through the host's commands in scene 2 with the game-server stand-in in this process.
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElbeTix;
 using GameServerStandIn;
 using Pet = GameServerStandIn.Pet;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class SheepFarmTests : IDisposable
 {
-	static readonly Func<Type, bool> shared = Engine.SharedInScene;
-	static int nextPet = 7000000;
-	readonly GameServerStandIn.Server server = StandInServer.Get();
-	readonly string device = Path.Combine(Path.GetTempPath(), "farm-prefs-" + Guid.NewGuid().ToString("N"));
+	readonly GameServerStandIn.Server server = StandInServer;
+	readonly string device = NewDevice();
 
 	public void Dispose() { server.Shift = TimeSpan.Zero; }
 
 	// Starts the game on this device as the example does, then registers (and reads the intro) or logs in.
 	void Play(bool register = false)
 	{
-		Engine.Reset();
-		foreach (Type t in new[] { typeof(SaveData), typeof(SystemSettings.SettingData) })
-			t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		ShephardLogin.newAccount = false;
-		Directory.CreateDirectory(device);
-		PlayerPrefs.Folder = device;
-		Application.systemLanguage = SystemLanguage.English;
-		Engine.SharedInScene = shared;
-		// Statics the scripts keep across scenes: the barn limit, the warehouse size, the tap cooldown (game time restarts at 0).
-		Sheep.ResetStatic();
-		Warehouse.sizeChecked = false;
-		typeof(Sheep).GetField("observeTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-		Host.Start("sheep");
-		Engine.Run(1f);
-		foreach (string cmd in register ? new[] { "click StartButton", "click OKButton", "press IntroText" } : new[] { "click LoginButton" })
-		{
-			Host.Do(cmd);
-			Engine.Run(1.5f);
-		}
-		if (register) Host.Do("release IntroText");
-		Engine.Run(4f);
-		Assert.NotNull(Engine.Find("SheepSpawner"));
+		EnterFarm(device, register);
 		Feed.UpdateBonus();
 	}
 
 	// A new player, past the tutorial on the server, whose farm holds these pets (type, gender, status) at the next login.
 	Farm NewFarm(int level, params (string type, int gender, int status)[] pets)
 	{
-		Play(true);
-		Farm f = server.Players.Find(p => p.Pid == GameServer.playerInfo.pid).Farms["sheep"];
-		f.Stats["tutorialStage"] = 12;
-		f.Stats["playerLvl"] = level;
-		foreach (var p in pets)
-			f.Pets.Add(new Pet { Id = nextPet++, Type = p.type, Gender = p.gender, Status = p.status, Wool = server.Now, Milk = server.Now });
+		Farm f = NewSheepFarm(device, level, pets);
+		Feed.UpdateBonus();
 		return f;
 	}
 
 	static Sheep SheepOf(Pet p) { return SaveData.instance.Sheeps.Find(s => s.sheepID == p.Id.ToString()); }
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
 	static string Text(string key, string arg = null) { return arg == null ? TextLocalization.Language.text(key) : TextLocalization.Language.text(key, arg); }
-	static bool PoppedUp(string text) { return Engine.Find("TextEffect").GetComponentsInChildren<UILabel>(true).Any(l => l.text == text); }
-
-	// The touch moves the held object by the screen distance from it to the target point.
-	static void DragTo(GameObject g, Vector3 target)
-	{
-		Vector3 a = Camera.main.WorldToScreenPoint(g.transform.position), b = Camera.main.WorldToScreenPoint(target);
-		Host.Do("drag " + g.name + " " + (int)(b.x - a.x) + " " + (int)(b.y - a.y));
-	}
 
 	[Fact]
 	public void S4_FarmStart_SpawnsAgesRollsEventShowsPropsSaves()

@@ -1,82 +1,41 @@
 // The farm's meta jobs: S19 missions, S20 tutorial, S22 profile, S23 gallery, S24 settings, S26 trophies,
 // S27 farm log, each played through the host's commands in scene 2 with the game-server stand-in in this process.
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Lang = TextLocalization.Language;
 
 public class SheepMetaTests : IDisposable
 {
-	static readonly Func<Type, bool> shared = Engine.SharedInScene;
-	static int nextPet = 8000000;
-	readonly Server server = StandInServer.Get();
-	readonly string device = Path.Combine(Path.GetTempPath(), "meta-prefs-" + Guid.NewGuid().ToString("N"));
+	readonly Server server = StandInServer;
+	readonly string device = NewDevice();
 
 	public void Dispose() { server.Shift = TimeSpan.Zero; }
 
 	// Starts the game on this device as the example does, then registers (and reads the intro) or logs in.
-	void Play(bool register = false)
-	{
-		Engine.Reset();
-		foreach (Type t in new[] { typeof(SaveData), typeof(SystemSettings.SettingData) })
-			t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		ElbeTix.GameServer.Release();
-		ShephardLogin.newAccount = false;
-		Directory.CreateDirectory(device);
-		PlayerPrefs.Folder = device;
-		Application.systemLanguage = SystemLanguage.English;
-		Engine.SharedInScene = shared;
-		Sheep.ResetStatic();
-		typeof(Sheep).GetField("observeTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f); // the clock restarts
-		Warehouse.sizeChecked = false;
-		Host.Start("sheep");
-		Engine.Run(1f);
-		foreach (string cmd in register ? new[] { "click StartButton", "click OKButton", "press IntroText" } : new[] { "click LoginButton" })
-		{
-			Host.Do(cmd);
-			Engine.Run(1.5f);
-		}
-		if (register) Host.Do("release IntroText");
-		Engine.Run(4f);
-		Assert.NotNull(Engine.Find("SheepSpawner"));
-	}
+	void Play(bool register = false) { EnterFarm(device, register); }
 
-	Farm FarmOf() { return server.Players.Find(p => p.Pid == ElbeTix.GameServer.playerInfo.pid).Farms["sheep"]; }
+	Farm FarmOf() { return PlayerOnServer.Farms["sheep"]; }
 
 	// A player past the tutorial whose farm holds one adult of the breed, logged in again, the opening lines read.
 	Farm Veteran(string breed, int level = 1)
 	{
-		Play(true);
-		Farm f = FarmOf();
-		f.Stats["tutorialStage"] = 12;
-		f.Stats["playerLvl"] = level;
-		f.Pets.Add(new Pet { Id = nextPet++, Type = breed, Gender = 1, Status = 1, Wool = server.Now, Milk = server.Now });
+		Farm f = NewSheepFarm(device, level, (breed, 1, 1));
 		Play();
 		Read(20);
 		return f;
 	}
 
-	static bool Shown(string name) { GameObject g = Engine.Find(name); return g != null && g.activeInHierarchy; }
-	static string Label(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
-	static string Said() { return Shown("DialogWindow") ? Label("DialogWindow/content") : null; }
+	static string Said() { return Shown("DialogWindow") ? Text("DialogWindow/content") : null; }
 	static string Line(string key) { return Lang.dialog(key).content; }
-	static bool PoppedUp(string text) { return Engine.Find("TextEffect").GetComponentsInChildren<UILabel>(true).Any(l => l.text == text); }
 
 	// Closes up to n dialog lines, as many as are shown.
 	static void Read(int n)
 	{
 		for (int i = 0; i < n && Shown("DialogWindow"); i++) Host.Do("click DialogWindow");
-	}
-
-	// The touch moves the held object by the screen distance from it to the target point.
-	static void DragTo(GameObject g, Vector3 target)
-	{
-		Vector3 a = Camera.main.WorldToScreenPoint(g.transform.position), b = Camera.main.WorldToScreenPoint(target);
-		Host.Do("drag " + g.name + " " + (int)(b.x - a.x) + " " + (int)(b.y - a.y));
 	}
 
 	// Taps the sheep, then sells it from the observe panel.
@@ -93,7 +52,7 @@ public class SheepMetaTests : IDisposable
 	void FreeTestAccounts()
 	{
 		foreach (Player p in server.Players) p.FbId = p.GoogleId = string.Empty;
-		typeof(SA_Singleton<GooglePlayManager>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		SetStatic(typeof(SA_Singleton<GooglePlayManager>), "_instance", null);
 	}
 
 	[Fact]
@@ -105,7 +64,7 @@ public class SheepMetaTests : IDisposable
 		SaveData.instance.currentMission = ShepherdMissionEnum.coin1k;
 		SaveData.instance.missionProgress = 950;
 		Host.Do("click MissionButton");
-		Assert.Equal("[000000]【coin mission】\nEarn 1,000 coins.\n(950/1,000)", Label("missionText"));
+		Assert.Equal("[000000]【coin mission】\nEarn 1,000 coins.\n(950/1,000)", Text("missionText"));
 		Host.Do("click missionPanel/CloseButton");
 
 		int coins = f.Get("coin");
@@ -116,7 +75,7 @@ public class SheepMetaTests : IDisposable
 		Read(1);
 		Assert.Equal(coins + 150 + 50, f.Get("coin"));
 		Assert.Equal(5 + 10, f.Get("xp"));
-		Assert.Equal((coins + 200).ToString(), Label("coinLabel"));
+		Assert.Equal((coins + 200).ToString(), Text("coinLabel"));
 		ShepherdMissionEnum next = SaveData.instance.currentMission;
 		Assert.DoesNotContain(next, new[] { ShepherdMissionEnum.none, ShepherdMissionEnum.sellWool10, ShepherdMissionEnum.sellMilk10,
 			ShepherdMissionEnum.sellYarn5, ShepherdMissionEnum.sellCheese5, ShepherdMissionEnum.breed1, ShepherdMissionEnum.breed3, ShepherdMissionEnum.breed5 });
@@ -125,7 +84,7 @@ public class SheepMetaTests : IDisposable
 		Assert.Equal(Lang.text(next.ToString()), Said());
 		Read(1);
 		Host.Do("click MissionButton");
-		Assert.EndsWith(Lang.text(next.ToString()) + "\n(0/" + ShepherdMission.ProgressTotal + ")", Label("missionText"));
+		Assert.EndsWith(Lang.text(next.ToString()) + "\n(0/" + ShepherdMission.ProgressTotal + ")", Text("missionText"));
 
 		Host.Do("click Replay0");
 		Host.Do("click YesButton");
@@ -244,17 +203,17 @@ public class SheepMetaTests : IDisposable
 	{
 		FreeTestAccounts();
 		Farm f = Veteran("AB02001", 2);
-		Player me = server.Players.Find(p => p.Pid == ElbeTix.GameServer.playerInfo.pid);
+		Player me = PlayerOnServer;
 		Sell(SaveData.instance.Sheeps[0]);
 		Host.Do("click soldPanel/CloseButton");
 		Host.Do("click UpButton");
 		Engine.Run(2f);
 		Host.Do("click Building0");
 		Engine.Run(1f);
-		Assert.Equal("Total revenue: \n   300\nSheep sold: \n   1\nToday's revenue: \n   300\nBest day's revenue: \n   300", Label("homePanel/playerStats"));
-		Assert.Equal("Best seller: Corriedale\n\nStars: 2\n\nSheep sold: 1", Label("homePanel/farmStats"));
-		Assert.Equal("Home Lv.1: 5 plots of land.", Label("homePanel/buildingDesc"));
-		Assert.Equal("1,000", Label("homePanel/upgradePrice"));
+		Assert.Equal("Total revenue: \n   300\nSheep sold: \n   1\nToday's revenue: \n   300\nBest day's revenue: \n   300", Text("homePanel/playerStats"));
+		Assert.Equal("Best seller: Corriedale\n\nStars: 2\n\nSheep sold: 1", Text("homePanel/farmStats"));
+		Assert.Equal("Home Lv.1: 5 plots of land.", Text("homePanel/buildingDesc"));
+		Assert.Equal("1,000", Text("homePanel/upgradePrice"));
 
 		int coins = f.Get("coin");
 		Host.Do("click homePanel/UpgradeButton");
@@ -272,7 +231,7 @@ public class SheepMetaTests : IDisposable
 		coins = f.Get("coin");
 		Host.Do("click Social_invite");
 		Assert.Equal(coins + 300, f.Get("coin"));
-		Assert.Equal((coins + 300).ToString(), Label("coinLabel"));
+		Assert.Equal((coins + 300).ToString(), Text("coinLabel"));
 		for (int i = 0; i < 7; i++) Host.Do("click Social_invite");
 		Assert.Equal(coins + 2000, f.Get("coin"));
 		Assert.True(PoppedUp("FB Bonus Today Quota Reached"));
@@ -343,7 +302,7 @@ public class SheepMetaTests : IDisposable
 			Host.Do("click ApplyButton");
 			Assert.Equal("IDまたはパスワードが違います。", Lang.text("passErr"));
 			Assert.Equal("サーバーのお知らせ", Lang.text("serverNews"));
-			Assert.Equal("jp", server.Players.Find(p => p.Pid == ElbeTix.GameServer.playerInfo.pid).Lang);
+			Assert.Equal("jp", PlayerOnServer.Lang);
 			Assert.Equal(0.3f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel);
 			Assert.False(Shown("nameTags"));
 
@@ -370,15 +329,15 @@ public class SheepMetaTests : IDisposable
 		FreeTestAccounts();
 		Farm f = Veteran("AA01001", 2);
 		Host.Do("click TrophyPanelButton");
-		Assert.Equal("Reach level 2.", Label("trophy0/desLabel"));
-		Assert.Equal("Reward: Coins 100", Label("trophy0/rewardLabel"));
-		Assert.Equal("Collect", Label("trophy0/collectLabel"));
+		Assert.Equal("Reach level 2.", Text("trophy0/desLabel"));
+		Assert.Equal("Reward: Coins 100", Text("trophy0/rewardLabel"));
+		Assert.Equal("Collect", Text("trophy0/collectLabel"));
 		Assert.False(Shown("trophy1/collectButton"));
 		int coins = f.Get("coin");
 		Host.Do("click trophy0/collectButton");
 		Assert.Equal(coins + 100, f.Get("coin"));
-		Assert.Equal((coins + 100).ToString(), Label("coinLabel"));
-		Assert.Equal("Collected", Label("trophy0/collectLabel"));
+		Assert.Equal((coins + 100).ToString(), Text("coinLabel"));
+		Assert.Equal("Collected", Text("trophy0/collectLabel"));
 		Host.Do("click trophy0/collectButton");
 		Assert.Equal(coins + 100, f.Get("coin"));
 
@@ -387,7 +346,7 @@ public class SheepMetaTests : IDisposable
 		Host.Do("click TrophyButton");
 		Assert.NotNull(GooglePlayManager.instance.player);
 		Assert.Equal(1, GooglePlayManager.instance.achievementsUIShown);
-		Assert.Equal(Server.TestGoogleId, server.Players.Find(p => p.Pid == ElbeTix.GameServer.playerInfo.pid).GoogleId);
+		Assert.Equal(Server.TestGoogleId, PlayerOnServer.GoogleId);
 		Assert.False(TrophyClass.list[0].unlocked);
 		Host.Do("click TrophyButton");
 		Assert.Equal(2, GooglePlayManager.instance.achievementsUIShown);
@@ -404,6 +363,6 @@ public class SheepMetaTests : IDisposable
 		string[] lines = FarmController.logs.Skip(before).ToArray();
 		Assert.Contains(Lang.text("welcomeBack"), lines);
 		Host.Do("click LogButton");
-		Assert.EndsWith(string.Join("\n", lines), Label("logPanel/textList/text"));
+		Assert.EndsWith(string.Join("\n", lines), Text("logPanel/textList/text"));
 	}
 }

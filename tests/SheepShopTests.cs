@@ -1,48 +1,29 @@
 // The farm's shop, buildings and production (S9-S18), each run from a farm past the tutorial through
 // the host's commands, with the game-server stand-in of this process holding the farm.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using ElbeTix;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Farm = GameServerStandIn.Farm;
 using Pet = GameServerStandIn.Pet;
 
 public class SheepShopTests
 {
-	static readonly Func<Type, bool> shared = Engine.SharedInScene;
-	readonly GameServerStandIn.Server server = StandInServer.Get();
+	readonly GameServerStandIn.Server server = StandInServer;
 	Farm farm;
 	string device;
-
-	static void Start(string device)
-	{
-		Engine.Reset();
-		typeof(SaveData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(SystemSettings.SettingData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameServer.Release();
-		ShephardLogin.newAccount = false;
-		typeof(Sheep).GetField("observeTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-		Sheep.ResetStatic();
-		Warehouse.sizeChecked = false;
-		PlayerPrefs.Folder = device;
-		Application.systemLanguage = SystemLanguage.English;
-		Engine.SharedInScene = shared;
-		Host.Start("sheep");
-		Engine.Run(1f);
-	}
 
 	// A new player whose farm the server then holds as setup leaves it (past the tutorial), logged in again.
 	void Farm(Action<Farm> setup)
 	{
-		device = Path.Combine(Path.GetTempPath(), "sheep-shop-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(device);
-		Start(device);
+		device = NewDevice();
+		StartSheep(device);
 		Host.Do("click StartButton");
 		Engine.Run(0.5f);
-		farm = server.Players.Find(p => p.Pid == GameServer.playerInfo.pid).FarmOf(server, "sheep");
+		farm = PlayerOnServer.FarmOf(server, "sheep");
 		farm.Stats["tutorialStage"] = 12;
 		server.Shift = TimeSpan.Zero;
 		setup(farm);
@@ -51,7 +32,7 @@ public class SheepShopTests
 
 	void Login()
 	{
-		Start(device);
+		StartSheep(device);
 		Host.Do("click LoginButton");
 		Engine.Run(2f);
 		Assert.NotNull(Find("SheepSpawner"));
@@ -85,9 +66,6 @@ public class SheepShopTests
 		Engine.Run(0.6f);
 	}
 
-	static GameObject Find(string name) { return Engine.Find(name); }
-	static bool Shown(string name) { GameObject g = Find(name); return g != null && g.activeInHierarchy; }
-	static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
 	static string Say(string key) { return TextLocalization.Language.text(key); }
 
 	// Whether the pop-up texts show all these (then cleared, so each check sees only what came after it).
