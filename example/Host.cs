@@ -97,7 +97,7 @@ public static class Host
 		if (UITooltip.text != null) sb.AppendLine("tooltip: " + UITooltip.text.Replace("\n", "\\n"));
 		if (AndroidDialog.Current is AndroidDialog d) sb.AppendLine("dialog: " + d.title + " / " + d.message + " [YES " + d.yes + " | NO " + d.no + "]");
 		var played = MasterAudio.TakePlayed();
-		if (played.Count > 0) sb.Append("audio: ").AppendLine(string.Join(", ", played));
+		if (played.Count > 0) sb.Append("audio (volume ").Append(MasterAudio.MasterVolumeLevel).Append(", music ").Append(MasterAudio.PlaylistMasterVolume).Append("): ").AppendLine(string.Join(", ", played));
 		return sb.ToString();
 	}
 

@@ -570,10 +570,13 @@ public static class SheepScenes
 		TrophyPanel p = Add<TrophyPanel>("trophyPanel", ui, false);
 		p.myPanel = Add<UIPanel>("scroll", p.transform);
 		p.panelTrans = p.myPanel.transform;
+		UIScrollView list = p.myPanel.gameObject.AddComponent<UIScrollView>();
+		list.movement = UIScrollView.Movement.Vertical;
 		p.buttons = new TrophyButt[7];
 		for (int i = 0; i < 7; i++)
 		{
 			TrophyButt b = p.buttons[i] = Add<TrophyButt>("trophy" + i, p.myPanel.transform);
+			b.gameObject.AddComponent<UIDragScrollView>().scrollView = list;
 			b.collectButton = Calls("collectButton", b.transform, b, "Collect").GetComponent<UISprite>();
 			Box(b.collectButton.gameObject, new Vector3(100f, 40f, 1f));
 		}

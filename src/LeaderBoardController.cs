@@ -80,7 +80,7 @@ public class LeaderBoardController : MonoBehaviour {
 			int scrollTo = 0;
 			// More than 100 results would overrun the row pool.
 			for(int i=0; i<scores.Length; i++){
-				rows[i].setup("No."+scores[i].rank,scores[i].nick,scores[i].score.ToString(),scores[i].isMe);
+				rows[i].setup("No."+scores[i].rank,scores[i].nick.Split('|')[0],scores[i].score.ToString(),scores[i].isMe);
 				if(scores[i].isMe)
 					scrollTo = i;
 			}
@@ -103,7 +103,7 @@ public class LeaderBoardController : MonoBehaviour {
 				scores = new ElbeTix.Ranking[0];
 			scrollTo = 0;
 			for(int i=0; i<scores.Length; i++){
-				rows[i].setup("No."+scores[i].rank,scores[i].nick,scores[i].score.ToString(),scores[i].isMe);
+				rows[i].setup("No."+scores[i].rank,scores[i].nick.Split('|')[0],scores[i].score.ToString(),scores[i].isMe);
 				if(scores[i].isMe)
 					scrollTo = i;
 			}
@@ -122,7 +122,7 @@ public class LeaderBoardController : MonoBehaviour {
 			if(scores==null)
 				scores = new ElbeTix.Ranking[0];
 			for(int i=0; i<scores.Length; i++)
-				rows[i].setup("No."+scores[i].rank,scores[i].nick,scores[i].score.ToString());
+				rows[i].setup("No."+scores[i].rank,scores[i].nick.Split('|')[0],scores[i].score.ToString());
 			for(int i=scores.Length; i<rows.Length; i++)
 				rows[i].disable();
 			scrollView.cachedTransform.localPosition+=new Vector3(scrollView.clipOffset.x,scrollView.clipOffset.y,0);

@@ -74,6 +74,7 @@ public class MainHall : MBehaviour {
         activeStage = i_key;
         extraStage = -1;
         eStageDiff = -1;
+        MjGameControl.GameMode = GameMode.SinglePlayer;
         OpenPanelButton.Open(null);
         MjHUD.instance.SetActive(false);
         MjGameControl.instance.StartGame();

@@ -783,6 +783,7 @@ public class MjGameControl : MBehaviour
                         if (winner >= 0) winner = pl(winner);
                         if (actionQueue[0]["loser"]!=null)
                             loser = pl(actionQueue[0]["loser"].AsInt);
+                        else loser = -1;
                         if (actionQueue[0]["chain"] != null) chain = actionQueue[0]["chain"].AsInt;
 
                         int[] win = new int[6];

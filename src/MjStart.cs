@@ -1,7 +1,8 @@
 /*
  * The mahjong game's start, beside P5DemoInit (which loads the language): restores the local save
- * and the table skins, logs the device in to the game server as the sheep game's Normal login
- * does, fills MjSave from the server's stats and nick ("name|title"), then opens the lobby HUD.
+ * (applying its sound volumes) and the table skins, logs the device in to the game server as the
+ * sheep game's Normal login does, fills MjSave from the server's stats and nick ("name|title"),
+ * then opens the lobby HUD.
  */
 using UnityEngine;
 using ElbeTix;
@@ -10,6 +11,7 @@ public class MjStart : MonoBehaviour {
 
 	void Awake() {
 		MjSave.load();
+		SystemSettings.SoundSettings.updateVolume();
 		TelroTro.AdsController.init("YOUR_AD_APP_ID_2");
 	}
 

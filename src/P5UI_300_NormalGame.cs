@@ -22,7 +22,6 @@ public class P5UI_300_NormalGame : MBehaviour {
 	/// </summary>
 	void OnItemClick(string i_key){
 		MjGameControl.GameMode = GameMode.SinglePlayer;
-		MainHall.extraStage = -1;
 		OpenPanelButton.Open(null);
 		MjHUD.instance.SetActive(false);
 		MjGameControl.instance.StartGame();

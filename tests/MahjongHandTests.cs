@@ -38,6 +38,11 @@ public class MahjongHandTests
 	{
 		Host.Do("click btnMainHall");
 		Host.Do("click MainHall/stage0");
+		Dealt(dealer);
+	}
+
+	internal static void Dealt(int dealer)
+	{
 		for (int i = 0; i < 400 && !Gc.nameTags[0].gameObject.activeSelf; i++) Engine.Frame();
 		if (dealer >= 0)
 		{
@@ -94,13 +99,9 @@ public class MahjongHandTests
 		Assert.True(list == "流局" ? Wall.Count == 0 : Gc.players.Count(p => p.winThunder.activeSelf) == 1, list);
 	}
 
-	[Fact]
-	public void M4_ScoreAndResult()
+	// The dealer's seventeen tiles are made a complete hand: self-win is offered before the first discard and taken.
+	internal static void SelfWin()
 	{
-		StartMahjong();
-		Table(0);
-		int coin = MjSave.instance.coin;
-		// The dealer's seventeen tiles are made a complete hand: self-win is offered before the first discard.
 		MjHand me = Gc.players[0];
 		T("1m 2m 3m 4m 5m 6m 7m 8m 9m 2s 3s 4s 6p 7p 8p E E").Select(v => (MjTile)v).ToArray().CopyTo(me.Hand, 0);
 		MjAI ai = new MjAI(me.Hand, 0, 1, 0);
@@ -110,6 +111,15 @@ public class MahjongHandTests
 		Assert.True(Shown("MjTable/SelfWinButton"));
 		Host.Do("click MjTable/SelfWinButton");
 		Engine.Run(12f);
+	}
+
+	[Fact]
+	public void M4_ScoreAndResult()
+	{
+		StartMahjong();
+		Table(0);
+		int coin = MjSave.instance.coin;
+		SelfWin();
 		Assert.True(Shown("MjScoring"));
 		Assert.Equal("莊家　　　　１台\n天胡　　　１６台\n平胡　　　　２台\n自摸　　　　１台\n門清　　　　１台\n不求人　　　１台", Text("MjScoring/textList/textLabel"));
 		// 22 tai at stake 1 plus a base of 3, paid by each of three seats.

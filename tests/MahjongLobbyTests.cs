@@ -197,8 +197,8 @@ public class MahjongLobbyTests
 		Host.Do("click Profile/gBindButton");
 		Assert.False(Shown("Profile/fbBindButton"));
 		Assert.False(Shown("Profile/gBindButton"));
-		Assert.Equal(GameServer.testFbID, GameServer.playerInfo.fbID);
-		Assert.Equal(GameServer.testGoogleID, GameServer.playerInfo.googleID);
+		Assert.Equal(FacebookSignIn.userId, GameServer.playerInfo.fbID);
+		Assert.Equal(GooglePlayManager.instance.player.playerId, GameServer.playerInfo.googleID);
 		Host.Do("click Profile/m_InviteButton");
 		Host.Do("click Profile/m_ShareButton");
 		GameServerStandIn.Player me = PlayerOnServer;
@@ -275,12 +275,15 @@ public class MahjongLobbyTests
 		Host.Do("click MjHUD/SysSettingBar/m_BackWallButton");
 		Engine.Run(0.5f);
 		Assert.False(Shown("MjHUD/SysSettingBar/m_fuctionGroup"));
-		// Saved: the next start has them.
+		// Saved: the next start has them, Master Audio at full volume as a new process starts it.
+		DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel = DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume = 1f;
 		StartMahjong(device);
 		Host.Do("click MjHUD/SysSettingBar/m_SettingButton");
 		Assert.Equal("OFF", Text("MjHUD/SysSettingBar/m_musicSwitch"));
 		Assert.Equal("OFF", Text("MjHUD/SysSettingBar/m_soundSwitch"));
 		Assert.Equal(0f, SystemSettings.SettingData.instance.musicVolume);
+		Assert.Equal(0f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel);
+		Assert.Equal(0f, DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume);
 	}
 
 	// Finds a player by the text (a name or an ID) and asks them to be friends.
@@ -435,7 +438,14 @@ public class MahjongLobbyTests
 	[Fact]
 	public void M19_Leaderboards()
 	{
-		StartMahjong();
+		string device = StartMahjong();
+		// A title taken: the boards of the next start show the name alone.
+		Host.Do("click Mail/scrollView/mail0(Clone)#1");
+		Host.Do("click Mail/attachment/collectButton");
+		Host.Do("click btnP5UI_125");
+		Host.Do("click P5UI_125/m_RightButton");
+		Host.Do("click P5UI_125/m_ApplyButton");
+		StartMahjong(device);
 		Host.Do("click btnLeaderBoard");
 		Assert.Equal(L.text("playerLvl") + L.text("ldrboard"), Text("LeaderBoard/boardName"));
 		int myRank = GameServer.readMyRank("playerLvl");
@@ -444,6 +454,7 @@ public class MahjongLobbyTests
 		// The player's row, marked red.
 		GameObject row = Engine.Find("LeaderBoard/row(Clone)#" + (myRank - 2));
 		Assert.Equal("No." + myRank, row.GetComponent<LeaderBoardRow>().rank.text);
+		Assert.Equal(MjSave.instance.playerName, row.GetComponent<LeaderBoardRow>().playerName.text);
 		Assert.Equal(Color.red, row.GetComponent<LeaderBoardRow>().playerName.color);
 		Assert.Equal(Color.black, Engine.Find("LeaderBoard/row").GetComponent<LeaderBoardRow>().playerName.color);
 		// Coins, the top ten: no mark.

@@ -48,6 +48,13 @@ public class MahjongStartTests
 	public void M2_PickAStage()
 	{
 		string device = StartMahjong();
+		// A match left from the bar: the main hall's stages still play against the AI.
+		Host.Do("click btnP5UI_301_InTime");
+		Host.Do("click P5UI_301_InTime/item1");
+		Engine.Run(3f);
+		Host.Do("click P5UI_MA2_PlayerInfo/m_LobbyButton");
+		Host.Do("click ConfirmationWindow/window/yes");
+		Engine.Run(0.5f);
 		// A coin booster bought as the mall buys it: the hall shows its badge and the hand uses it up.
 		GameServer.itemQuery(new ItemQuery(ItemAction.buy, "ITC02", 1), null);
 		Engine.Run(0.5f);
@@ -69,6 +76,8 @@ public class MahjongStartTests
 		Assert.False(Shown("MjHUD"));
 		Assert.True(Shown("MjTable"));
 		Assert.Equal(0, MainHall.activeStage);
+		Assert.Equal(GameMode.SinglePlayer, MjGameControl.GameMode);
+		Assert.DoesNotContain(StandInServer.Rooms.Values, r => r.Human == PlayerOnServer);
 		Assert.Equal("ITC02", MjGameControl.coinUp);
 		Assert.Equal(coin - 3, (int)MjSave.instance.coin);
 		Engine.Run(2.5f);
@@ -84,13 +93,17 @@ public class MahjongStartTests
 		Assert.True(Shown("MjTable"));
 		Assert.Equal(19, MainHall.activeStage);
 		Assert.Equal("ITC01", MjGameControl.coinUp);
+		string stake = StringFunction.MjCoinString(3 * MjConfig.PointValue(MainHall.extraStage));
 
+		// A normal game next is staked as the special stage was, not at its difficulty: the dealer's win shows that base.
 		StartMahjong(device);
 		Host.Do("click btnP5UI_300_NormalGame");
 		Host.Do("click P5UI_300_NormalGame/item0");
 		Assert.False(Shown("P5UI_300_NormalGame"));
 		Assert.True(Shown("MjTable"));
-		Assert.Null(MjGameControl.coinUp);
+		MahjongHandTests.Dealt(0);
+		MahjongHandTests.SelfWin();
+		Assert.Equal(stake, Text("MjScoring/scoreLabel").Split('\n')[1]);
 	}
 
 	[Fact]

@@ -76,18 +76,34 @@ public class MultiplayerTests
 		GameServerStandIn.Player player = PlayerOnServer;
 
 		// A single match: three residents join, the hand is dealt and played to the player's self-drawn win.
-		server.NextWall = ReadyWall();
-		Host.Do("click btnP5UI_301_InTime");
-		Host.Do("click P5UI_301_InTime/item1");
-		Assert.Equal(GameMode.SingleMatch, MjGameControl.GameMode);
-		GameServerStandIn.Room room = server.Rooms.Values.Single(r => r.Human == player);
-		Play(30, () => MjGameControl.instance.players[0].started);
+		// The room picks the dealer: matches are left from the bar until the player deals.
+		GameServerStandIn.Room room = null;
+		for (int i = 0; i < 40 && (room == null || room.Dealer != room.Me); i++)
+		{
+			if (room != null)
+			{
+				Host.Do("click P5UI_MA2_PlayerInfo/m_LobbyButton");
+				Host.Do("click ConfirmationWindow/window/yes");
+				Engine.Run(0.5f);
+			}
+			server.NextWall = ReadyWall();
+			Host.Do("click btnP5UI_301_InTime");
+			Host.Do("click P5UI_301_InTime/item1");
+			Assert.Equal(GameMode.SingleMatch, MjGameControl.GameMode);
+			room = server.Rooms.Values.Single(r => r.Human == player);
+			Play(30, () => MjGameControl.instance.players[0].started);
+		}
+		int coin = MjSave.instance.coin;
 		string[] residents = room.Seats.Where(p => p != player).Select(p => p.Nick).ToArray();
 		Assert.Equal(residents.OrderBy(n => n), MjGameControl.playerNames.Skip(1).OrderBy(n => n));
 		Assert.Equal(room.Dealer == room.Me ? 17 : 16, MjGameControl.instance.players[0].Hand.Count(x => x != 0));
 		Play(60, () => Shown("MjScoring/quitButton"));
 		Assert.Contains("自摸", Text("MjScoring/textList/textLabel"));
 		Assert.Contains("碰碰胡", Text("MjScoring/textList/textLabel"));
+		// The three payments make the winner's plate and coins: no dealer bonus that nobody pays.
+		int[] plates = Enumerable.Range(0, 4).Select(i => int.Parse(Text("MjScoring/nametag" + i + "/otherLabels[0]"), System.Globalization.NumberStyles.Number)).ToArray();
+		Assert.Equal(0, plates.Sum());
+		Assert.Equal(coin + plates[0], (int)MjSave.instance.coin);
 		Assert.False(Shown("MjScoring/nextButton"));
 		// Leaving the table leaves the room.
 		Host.Do("click MjScoring/quitButton");

@@ -238,10 +238,13 @@ public class SheepMetaTests : IDisposable
 
 		Host.Do("click FBBindButton");
 		Host.Do("click GoogleBindButton");
-		Assert.Equal(Server.TestFbId, me.FbId);
-		Assert.Equal(Server.TestGoogleId, me.GoogleId);
+		Assert.Equal(FacebookSignIn.userId, me.FbId);
+		Assert.Equal(GooglePlayManager.instance.player.playerId, me.GoogleId);
 		Assert.False(Shown("FBBindButton") || Shown("GoogleBindButton"));
-		Assert.NotNull(GooglePlayManager.instance.player);
+		// The Facebook user's picture is the profile's.
+		Host.Do("click homePanel/CloseButton");
+		Host.Do("click Building0");
+		Assert.Same(FacebookSignIn.Picture(me.FbId), Find("homePanel/profilePic").GetComponent<UITexture>().mainTexture);
 	}
 
 	[Fact]
@@ -327,7 +330,10 @@ public class SheepMetaTests : IDisposable
 	public void S26_Trophies_ListedCollected_GooglePlayAchievementsSignInAndShow()
 	{
 		FreeTestAccounts();
-		Farm f = Veteran("AA01001", 2);
+		Farm f = NewSheepFarm(device, 2, ("AA01001", 1, 1));
+		f.Stats["sheepUnlocked"] = 5;
+		Play();
+		Read(20);
 		Host.Do("click TrophyPanelButton");
 		Assert.Equal("Reach level 2.", Text("trophy0/desLabel"));
 		Assert.Equal("Reward: Coins 100", Text("trophy0/rewardLabel"));
@@ -340,13 +346,18 @@ public class SheepMetaTests : IDisposable
 		Assert.Equal("Collected", Text("trophy0/collectLabel"));
 		Host.Do("click trophy0/collectButton");
 		Assert.Equal(coins + 100, f.Get("coin"));
+		// A drag on a row scrolls the list: two rows on, the eighth trophy is listed and collected.
+		Host.Do("drag trophy3 0 400");
+		Assert.Equal(Lang.text("achievement_008"), Text("trophy5/desLabel"));
+		Host.Do("click trophy5/collectButton");
+		Assert.Equal(1, f.Get("tickG"));
 
 		Host.Do("click trophyPanel/CloseButton");
 		Assert.Null(GooglePlayManager.instance.player);
 		Host.Do("click TrophyButton");
 		Assert.NotNull(GooglePlayManager.instance.player);
 		Assert.Equal(1, GooglePlayManager.instance.achievementsUIShown);
-		Assert.Equal(Server.TestGoogleId, PlayerOnServer.GoogleId);
+		Assert.Equal(GooglePlayManager.instance.player.playerId, PlayerOnServer.GoogleId);
 		Assert.False(TrophyClass.list[0].unlocked);
 		Host.Do("click TrophyButton");
 		Assert.Equal(2, GooglePlayManager.instance.achievementsUIShown);

@@ -512,6 +512,7 @@ public class SheepShopTests
 		Host.Do("click Building1");
 		Assert.True(Shown("altar/ChangeRam"));
 		Assert.Equal("[000000]" + old.sheepName, Text("altar/ramName"));
+		Assert.Equal("Old Jacob", Text("altar/ramBreed"));
 		Host.Do("click SacrificeButton");
 		Assert.Equal(Say("confirmSac"), Text("confirmWindow/description"));
 		Host.Do("click YesButton");

@@ -79,6 +79,7 @@ public static class TestGame
 		MjSave.Reset();
 		MjGameControl.GameMode = GameMode.SinglePlayer;
 		MjGameControl.chain = 0;
+		MjGameControl.coinUp = MjGameControl.xpUp = null;
 		Host.Start("mahjong");
 		Engine.Run(3f);
 		return device;

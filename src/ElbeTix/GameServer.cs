@@ -3,8 +3,8 @@
  * the session token and the request's fields) that TcpNetwork sends encrypted; each reply is JSON
  * with an "error" text, or a "message" and the state the request changed (stats, pets, buildings,
  * items, ...). The lists below are updated from a reply before its callback runs, so callers read
- * them at once. Facebook and Google sign-in use the local test accounts (no network to those
- * services). ServerTime follows the server's clock sent with every reply.
+ * them at once. Facebook and Google sign-in come first (their stand-ins in stubs/Plugins), then the
+ * account is found by the id they give. ServerTime follows the server's clock sent with every reply.
  */
 using System;
 using System.Collections.Generic;
@@ -18,8 +18,6 @@ namespace ElbeTix
 {
 	public static class GameServer
 	{
-		public const string testFbID = "100000000000001";
-		public const string testGoogleID = "g-test-0001";
 		const string timeFormat = "yyyy-MM-dd HH:mm:ss.fff";
 
 		public static string GameID = string.Empty;
@@ -164,7 +162,7 @@ namespace ElbeTix
 		public static void loginFB(string language, ZallaDexProfileCallback callback)
 		{
 			TcpForm form = Form("loginFB");
-			form.AddField("fbid", testFbID);
+			form.AddField("fbid", FacebookSignIn.LogIn());
 			Login(form, language, callback);
 		}
 
@@ -173,7 +171,7 @@ namespace ElbeTix
 			// Google sign-in comes first; the account is then found by its Google id.
 			GooglePlayManager.instance.Connect();
 			TcpForm form = Form("loginGoogle");
-			form.AddField("gid", testGoogleID);
+			form.AddField("gid", GooglePlayManager.instance.player.playerId);
 			Login(form, language, callback);
 		}
 
@@ -204,7 +202,7 @@ namespace ElbeTix
 		public static void bindFB(ZallaDexProfileCallback callback)
 		{
 			TcpForm form = Form("bindFB");
-			form.AddField("fbid", testFbID);
+			form.AddField("fbid", FacebookSignIn.LogIn());
 			Query(form, callback);
 		}
 
@@ -212,7 +210,7 @@ namespace ElbeTix
 		{
 			GooglePlayManager.instance.Connect();
 			TcpForm form = Form("bindG");
-			form.AddField("gid", testGoogleID);
+			form.AddField("gid", GooglePlayManager.instance.player.playerId);
 			Query(form, callback);
 		}
 
@@ -238,12 +236,9 @@ namespace ElbeTix
 			Query(Form("downloadSave"), callback);
 		}
 
-		/// <summary>
-		/// No picture service here: the callback gets an error, so the default portrait stays.
-		/// </summary>
 		public static void LoadFbProfilePic(string fbID, ZallaDexPictureCallback callback)
 		{
-			callback("No picture service", null);
+			callback(null, FacebookSignIn.Picture(fbID));
 		}
 
 		public static void shareToFB(string link, string title, string caption, string description, string pictureUrl)
@@ -551,6 +546,7 @@ namespace ElbeTix
 				playerInfo.nextCheckin = n["nextCheckin"].AsInt;
 				playerInfo.friendCount = n["friendCount"].AsInt;
 				playerGoogleInfo = playerInfo.googleID.Length > 0 ? playerInfo.googleID : null;
+				ProfilePic = FacebookSignIn.Picture(playerInfo.fbID);
 			}
 			if (r["stats"] != null)
 				playerStats = r["stats"].AsObject;

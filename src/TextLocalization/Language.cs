@@ -37,10 +37,14 @@ namespace TextLocalization
 		}
 
 		/// <summary>
-		/// The text of key with the text of arg in its {0}.
+		/// The text of key with the text of arg in its {0}. A text with no {0} (a breed) takes arg as
+		/// its variant, in the language's "variant" form: {0} the text, {1} the variant's ("Old Jacob").
 		/// </summary>
 		public static string text(string key, string arg)
 		{
+			string value;
+			if (key != null && table.TryGetValue(key, out value) && !value.Contains("{0}"))
+				return string.Format(text("variant"), value, text(arg));
 			return text(new string[] { key, arg });
 		}
 

@@ -31,7 +31,6 @@ namespace GameServerStandIn
 
 	public partial class Server
 	{
-		public const string TestFbId = "100000000000001", TestGoogleId = "g-test-0001";
 		/// <summary>Extra language text per language that logins and getLang hand out (none so far).</summary>
 		public Dictionary<string, string> LangText = new Dictionary<string, string>();
 		public readonly List<Player> Players = new List<Player>();

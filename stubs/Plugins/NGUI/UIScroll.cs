@@ -37,6 +37,13 @@ public class UIScrollView : MonoBehaviour
 		if (onStoppedMoving != null) onStoppedMoving();
 	}
 
+	// A drag moves the content with the touch, along the axes it may move (no momentum here).
+	public void Drag(Vector2 delta)
+	{
+		if (!enabled || !gameObject.activeInHierarchy) return;
+		MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
+	}
+
 	public void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
@@ -63,6 +70,14 @@ public class UIScrollView : MonoBehaviour
 		float hidLeft = Mathf.Max(0f, clip.x - clip.z * 0.5f - min), hidRight = Mathf.Max(0f, max - clip.x - clip.z * 0.5f);
 		if (hidLeft + hidRight > 0f) horizontalScrollBar.value = hidLeft / (hidLeft + hidRight);
 	}
+}
+
+// Hands a drag on a child (a row) to the scroll view it sits in.
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+
+	void OnDrag(Vector2 delta) { if (scrollView != null) scrollView.Drag(delta); }
 }
 
 public class UICenterOnChild : MonoBehaviour
