@@ -359,6 +359,7 @@ public static class MahjongScenes
 			Transform t = c.transform;
 			switch (c)
 			{
+				case P5UI_100 p: p.m_SocialButton = Add<UISprite>("m_SocialButton", t).gameObject; p.m_MallButton = Add<UISprite>("m_MallButton", t).gameObject; p.m_RankButton = Add<UISprite>("m_RankButton", t).gameObject; break;
 				case P5UI_110 p: p.m_MaxTime = 0.3f; p.m_OpenPos = new Vector3(0, -200, 0); break;
 				case P5UI_111 p: p.m_itemList = Many<DailyItem>("day", 3, t); break;
 				case P5UI_122 p: p.m_ItemList = new[] { Scroller<HeadItem>(t, out p.m_ScrollView, out _) }; break;

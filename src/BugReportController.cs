@@ -21,7 +21,10 @@ public class BugReportController : MonoBehaviour {
     void OnQnALoaded(string error, string message)
     {
         if (error != null)
+        {
+            TextEffect.Notice(error);
             return;
+        }
         textList.Add("[FF0000]" + TextLocalization.Language.text("bugreportGreet") + "[-]");
         for (int i = GameServer.QnA.Length - 1; i >= 0; i--)
             textList.Add((GameServer.QnA[i].isQuery?MjSave.instance.playerName:TextLocalization.Language.text("customerService")) + ": " + GameServer.QnA[i].message);
@@ -35,6 +38,11 @@ public class BugReportController : MonoBehaviour {
 
     void OnQnASent(string error, string message)
     {
+        if (error != null)
+        {
+            TextEffect.Notice(error);
+            return;
+        }
         if (firstEnq)
         {
             textList.Add("[FF0000]" + TextLocalization.Language.text("bugreportAutoReply") + "[-]");

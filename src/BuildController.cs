@@ -219,11 +219,11 @@ public class BuildController : MonoBehaviour {
         		new TextEffectPackage(new TextColorTween(new Color(1, 0.2f, 0.2f, 1), new Color(1, 0.5f, 0.5f, 0), 3)));
 			return;
 		}
-		// Gems are taken locally before the server replies and are not given back if the query
+		// Gems are taken locally before the server replies and are given back if the query
 		// fails.
 		SaveData.pay(new ItemCost(InGameCurrency.gem, gems));
 		Loading.Show();
-		GameServer.buildQuery(new BuildQuery(BuildAction.complete, bID(lastOpen), gems), OnUpgradeComplete);
+		GameServer.buildQuery(new BuildQuery(BuildAction.complete, bID(lastOpen), gems), (error, message) => { if(error != null) SaveData.earnCurrency(InGameCurrency.gem, gems); OnUpgradeComplete(error, message); });
 	}
 	
 	private void OnGemSpeedUp(bool result){
@@ -239,7 +239,7 @@ public class BuildController : MonoBehaviour {
 		}
 		SaveData.pay(new ItemCost(InGameCurrency.gem, gems));
 		Loading.Show();
-		GameServer.buildQuery(new BuildQuery(BuildAction.complete, bID(lastOpen), gems), OnUpgradeComplete);
+		GameServer.buildQuery(new BuildQuery(BuildAction.complete, bID(lastOpen), gems), (error, message) => { if(error != null) SaveData.earnCurrency(InGameCurrency.gem, gems); OnUpgradeComplete(error, message); });
 	}
 	
 	/// <summary>

@@ -71,7 +71,7 @@ public class FriendButt : MonoBehaviour {
 				int hour = System.Convert.ToInt32(time.TotalHours);
 				m_cooldown.text = Language.text("lastLogin") +hour.ToString() +Language.text("hoursAgo");
 			}
-			else if(time.Minutes > 1){
+			else if(time.Minutes >= 1){
 				int minute = System.Convert.ToInt32(time.Minutes);
 				m_cooldown.text = Language.text("lastLogin") +minute.ToString() +Language.text("minutesAgo");
 			}else{
@@ -88,7 +88,7 @@ public class FriendButt : MonoBehaviour {
 		// The default portrait is set first so a reused row does not keep the previous player's
 		// picture. A Facebook picture replaces it only when the entry has a Facebook id.
 		if(!string.IsNullOrEmpty(iData.fbid))
-			GameServer.LoadFbProfilePic(iData.fbid,OnLoadFbPicture);
+			GameServer.LoadFbProfilePic(iData.fbid,delegate(string error,Texture2D pic){ if(m_FbID == iData.fbid) OnLoadFbPicture(error,pic); });
 		
 		//update buttons
 		if(iType == FriendPanelType.Friend){

@@ -51,7 +51,7 @@ public static class GoUtil
         while (number != 0)
         {
             r += number & 1;
-            number >>= 1;
+            number >>>= 1;
         }
 
         return r;

@@ -34,6 +34,8 @@ public class InTimeItem : MonoBehaviour
         }
 
         m_StageName.text = i_stageName;
+        if (i_lastTime != null)
+            m_LastTime.text = i_lastTime;
 
         // Both stakes go through StringFunction.MjCoinString, while the condition and cost strings
         // are shown as passed.

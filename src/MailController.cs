@@ -13,6 +13,7 @@ public class MailController : MonoBehaviour {
 		//check if no message
 		if(GameServer.Mail.Length == 0){
 			buttonTemplate.SetActive(false);
+			for(int i = 1; i < this.buttons.Length; i++) this.buttons[i].gameObject.SetActive(false);
 			return; //show nothing
 		}
 		

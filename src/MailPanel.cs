@@ -135,6 +135,9 @@ public class MailPanel : MonoBehaviour {
 			if(reward.type == RewardType.currency){
 				reward.collect();
 			}
+		}else{
+			collecting = false;
+			TextEffect.Notice(error);
 		}
 	}
 }

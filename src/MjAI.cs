@@ -32,6 +32,7 @@ public class MjAI
 
 	public MjAI(MjTile[] _hand, int handStart, int aimode, int aggressive)
 	{
+		_aggressiveness = aggressive;
 		hand = MjStatic.CloneList(_hand, handStart);
 		Array.Sort(hand);
 		combo = new List<MjAiSet>();
@@ -120,7 +121,7 @@ public class MjAI
 				windsCount++;
 			// This counts a face where a run of equal faces starts, as a rough triple count. The
 			// hand is sorted, so equal faces sit next to each other.
-			if (((i + 1) < hand.Length) && (hand[i].face == hand[i + 1].face) && ((i - 1) > 0) && (hand[i].face != hand[i - 1].face))
+			if (((i + 1) < hand.Length) && (hand[i].face == hand[i + 1].face) && ((i == 0) || (hand[i].face != hand[i - 1].face)))
 			{
 				triples++;
 			}

@@ -221,9 +221,8 @@ public class MjConfig
         string key = "st";
         if (stg < 10) key += "0";
         key += stg;
-        // Builds one MjCheat per index, counting up to the number of top-level stage keys, and
-        // reads entry i of the chosen stage each time.
-        for (int i = 0; i < cheatCfg.Count; ++i)
+        // Builds one MjCheat per entry of the chosen stage.
+        for (int i = 0; i < cheatCfg[key].Count; ++i)
         {
             MjCheat mc = new MjCheat();
             // Stays -1 when an entry lists no suit or random type.

@@ -53,7 +53,7 @@ public class MjDiscard : MBehaviour {
         get {
             var s = ObjectPool.instance.GetObj<SpriteSet>("faceup");
             s.transform.localScale = Vector3.one * 0.7f;
-            s.sprite[0].sortingOrder = (discardPile.Count + 1) / 15 + 3;
+            s.sprite[0].sortingOrder = (discardPile.Count - 1) / 15 + 3;
             s.sprite[1].sortingOrder = s.sprite[0].sortingOrder - 1;
             return s;
         }

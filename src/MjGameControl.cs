@@ -468,10 +468,11 @@ public class MjGameControl : MBehaviour
         playerNames[0] = MjSave.instance.playerName;
         Ranking[] ranking = GameServer.readLeaderboard("playerLvl");
         // Opponent names are taken at random from the leaderboard. If the local player's own name
-        // is picked, the index is stepped back and the draw is repeated.
+        // is picked, the index is stepped back and the draw is repeated; a board holding no other
+        // name gives made-up names.
         for (int a = 1; a < 4; a++)
         {
-            if(ranking == null || ranking.Length < 2)
+            if(ranking == null || ranking.Length < 2 || System.Array.TrueForAll(ranking, r => r.nick.Split('|')[0] == MjSave.instance.playerName))
                 playerNames[a] = "MjPlayer" + Random.Range(1001, 9999).ToString();
             else
             {

@@ -906,7 +906,7 @@ public class MjHand : MBehaviour
 
     IEnumerator discardSequence(MjTile t)
     {
-        int idx = 0;
+        int idx = handStart;
         // Stops at slot 16 when the tile is not among the live tiles, so the drawn tile is thrown.
         while (tiles[idx] != t && idx < 16) {
             idx++;

@@ -232,6 +232,7 @@ public class MjScoring : MBehaviour {
 	}
 
 	void OnTrophyCollected(string error, string message){
+		if(error != null) return;
 		TextEffect.Notice(TextLocalization.Language.text(new string[]{"getItem", message}));
 	}
 
@@ -472,13 +473,13 @@ public class MjScoring : MBehaviour {
 			}
 			tScore = point * pointScore + baseScore;
 			scoreGain = GoUtil.HasBit(win[0], 19) ? tScore * 3 : tScore;
-			if(winner == 0 && MjGameControl.coinUp != null){
-				scoreGain = (int) (scoreGain * multiplier[MjGameControl.coinUp]);
-			}
 			// && binds before ||. The bonus is added when a non-dealer self-draws, or when the
 			// dealer dealt in.
 			if(GoUtil.HasBit(win[0], 19) && winner != MjGameControl.east || loser == MjGameControl.east){
 				scoreGain += (1 + MjGameControl.chain * 2) * pointScore;
+			}
+			if(winner == 0 && MjGameControl.coinUp != null){
+				scoreGain = (int) (scoreGain * multiplier[MjGameControl.coinUp]);
 			}
 			// The winner is always in slot 0 after the rotation, so this overwrites that plate
 			// with the gain.

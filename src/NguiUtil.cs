@@ -104,8 +104,8 @@ public class NguiUtilCoroutine : MonoBehaviour{
 				temp.Value.Update();
 				// The last step can overshoot 1. Mathf.Lerp clamps the value, so the alpha ends
 				// exactly at the target.
-				temp.Key.alpha = temp.Value.result;
-				if( temp.Value.timer >= 1 ){
+				if( temp.Key != null ) temp.Key.alpha = temp.Value.result;
+				if( temp.Value.timer >= 1 || temp.Key == null ){
 					temp.Value.Release();
 					toRemove.Add( temp.Key );
 				}
@@ -126,10 +126,10 @@ public class NguiUtilCoroutine : MonoBehaviour{
 				temp.Value.Update();
 				Vector2 v2 = temp.Value.result;
 				// Dimensions are truncated to int, so a size like 150.7 becomes 150.
-				temp.Key.SetDimensions( (int)v2.x, (int)v2.y );
+				if( temp.Key != null ) temp.Key.SetDimensions( (int)v2.x, (int)v2.y );
 				// The entry is returned to the pool before it leaves the dictionary, so it must
 				// not be used after this frame.
-				if( temp.Value.timer >= 1 ){
+				if( temp.Value.timer >= 1 || temp.Key == null ){
 					temp.Value.Release();
 					toRemove.Add( temp.Key );
 				}

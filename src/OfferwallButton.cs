@@ -37,6 +37,15 @@ public class OfferwallButton : MonoBehaviour
         TJPlacement.OnContentDismiss += HandlePlacementContentDismiss;
     }
 
+    void OnDestroy()
+    {
+        TJPlacement.OnRequestSuccess -= HandlePlacementRequestSuccess;
+        TJPlacement.OnRequestFailure -= HandlePlacementRequestFailure;
+        TJPlacement.OnContentReady -= HandlePlacementContentReady;
+        TJPlacement.OnContentShow -= HandlePlacementContentShow;
+        TJPlacement.OnContentDismiss -= HandlePlacementContentDismiss;
+    }
+
     public static void PreloadTapjoy()
     {
         tjOfferwall = TJPlacement.CreatePlacement("offerwall");
@@ -179,7 +188,7 @@ public class OfferwallButton : MonoBehaviour
             _webView.InsetsForScreenOreitation += InsetsForScreenOreitation;
         }
         //languages - http://www.rapidtables.com/web/html/language_subtag_lookup_table.htm
-        _webView.url = "http://www.offerportal.example/offerwall/list2.php?game=" + ElbeTix.GameServer.GameID + "&imei=" + ElbeTix.GameServer.IMEI
+        _webView.url = "https://www.offerportal.example/offerwall/list2.php?game=" + ElbeTix.GameServer.GameID + "&imei=" + ElbeTix.GameServer.IMEI
             + "&lang=" + SystemSettings.SettingData.instance.language.Replace("-", string.Empty);
         _webView.Load();
     }
@@ -206,6 +215,7 @@ public class OfferwallButton : MonoBehaviour
         }
         else
         {
+            Loading.Hide();
         }
     }
 
@@ -312,7 +322,7 @@ public class OfferwallButton : MonoBehaviour
     {
         if(first)
         {
-            _webView.EvaluatingJavaScript("sample(" + time + ")");
+            _webView.EvaluatingJavaScript("sample(" + time.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
         }
     }
 

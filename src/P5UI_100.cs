@@ -33,13 +33,15 @@ public class P5UI_100 : MonoBehaviour {
 
 	#region interface method
 
-	/// <summary>
-	/// Only the two banner buttons get click handlers here, so the mission, enter, in-time, social,
-	/// mall and rank handlers below are never wired by this class.
-	/// </summary>
 	public void Init() {
 		UIEventListener.Get(m_ActBanner1Button).onClick	= OnActBanner1Click;
 		UIEventListener.Get(m_ActBanner2Button).onClick	= OnActBanner2Click;
+		UIEventListener.Get(m_MissionButton).onClick	= OnMissionClick;
+		UIEventListener.Get(m_EnterButton).onClick	= OnEnterClick;
+		UIEventListener.Get(m_InTimeButton).onClick	= OnInTimeClick;
+		UIEventListener.Get(m_SocialButton).onClick	= OnSocialClick;
+		UIEventListener.Get(m_MallButton).onClick	= OnMallClick;
+		UIEventListener.Get(m_RankButton).onClick	= OnRankClick;
 	}
 
 	/// <summary>

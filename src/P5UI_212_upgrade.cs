@@ -12,7 +12,8 @@ public class P5UI_212_upgrade : MonoBehaviour
 	void Start ()
     {
         Init();
-        OpenWindow("stone", 10);
+        if (m_type == null)
+            OpenWindow("stone", 10);
 	}
 
     public void Init()

@@ -14,7 +14,8 @@ public class P5UI_213_vip : MonoBehaviour {
 	
 	void Start(){
 		Init();
-		OpenWindow("stone", 10);
+		if(m_type == null)
+			OpenWindow("stone", 10);
 	}
 	
 	public void Init(){

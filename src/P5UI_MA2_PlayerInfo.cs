@@ -54,7 +54,7 @@ public class P5UI_MA2_PlayerInfo : MBehaviour {
 			m_MovePanel.localPosition = m_OpenPos;
 			m_State = MoveState.CloseMove;
 			
-			m_NowTime = 1.0f;
+			m_NowTime = m_MaxTime;
 			m_ArrowIcon.flip = UIBasicSprite.Flip.Nothing;
 		}
 		else
@@ -69,9 +69,9 @@ public class P5UI_MA2_PlayerInfo : MBehaviour {
 		}
 
 
-		// The function group ends up active in both branches; CloseMove hides it again once fully
+		// The function group shows while the bar slides closed; CloseMove hides it again once fully
 		// closed.
-		m_functionGroup.SetActive(true);
+		m_functionGroup.SetActive(showing);
 	}
 	
 	void Start () {

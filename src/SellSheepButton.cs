@@ -8,7 +8,8 @@ public class SellSheepButton : MonoBehaviour {
 	public GameObject soldPanel;
 
 	UISprite mySprite;
-	int price;
+	int price, xp;
+	string breedName;
 
 	void Start(){
 		mySprite = GetComponent<UISprite>();
@@ -36,12 +37,12 @@ public class SellSheepButton : MonoBehaviour {
 	void OnDialogue(bool result){
 		if(result){
 			price = 0;
-			string breedName = ObservePanel.subject.breedName;
+			breedName = ObservePanel.subject.breedName;
 			//xp
 			int star = ShephardConfig.SheepCfg[ObservePanel.subject.breedName]["star"].AsInt;
 			// Each two stars beyond the first add 3 xp, e.g. star 1 gives 5, star 3 gives 8, star
 			// 5 gives 11.
-			int xp = 3 * ((star - 1)/2) + 5;
+			xp = 3 * ((star - 1)/2) + 5;
 			// Only a sheep with status 1 sells for coins; any other status sells for 0, and no
 			// coins or xp are given.
 			if(ObservePanel.subject.status == 1){
@@ -52,6 +53,18 @@ public class SellSheepButton : MonoBehaviour {
 				}
 			}
 
+			// Status 99 is sent to the server to record the sale, whatever the price.
+			GameServer.petQuery(new PetQuery(PetAction.updateStatus, int.Parse(ObservePanel.subject.sheepID), 99), onPetSold);
+
+			Loading.Show();
+		}
+	}
+
+	void onPetSold(string error, string message){
+		Loading.Hide();
+		if(error != null){
+			return;
+		}else{
 			if(price > 0){
 				//Coin earned missions done here:
 				SaveData.earnCurrency(InGameCurrency.coin, price);
@@ -75,18 +88,6 @@ public class SellSheepButton : MonoBehaviour {
 				SaveData.earnXp(xp);
 			}
 			
-			// Status 99 is sent to the server to record the sale, whatever the price.
-			GameServer.petQuery(new PetQuery(PetAction.updateStatus, int.Parse(ObservePanel.subject.sheepID), 99), onPetSold);
-
-			Loading.Show();
-		}
-	}
-
-	void onPetSold(string error, string message){
-		Loading.Hide();
-		if(error != null){
-			return;
-		}else{
 			//open sold panel
 			SoldPanel.sellingPrice = price;
 			OpenPanelButton.Open(soldPanel);

@@ -392,7 +392,7 @@ public static class SheepFunction {
 				"アベル"+HelperFunction.MaleGenderStr, //Abel
 				"アルビン"+HelperFunction.MaleGenderStr, //Albin
 				"アンドレ"+HelperFunction.MaleGenderStr, //Andrew
-				"43"+HelperFunction.MaleGenderStr, //Anthony
+				"アンソニー"+HelperFunction.MaleGenderStr, //Anthony
 				"アウベロン"+HelperFunction.MaleGenderStr, //Auberon
 				"アブナル"+HelperFunction.MaleGenderStr, //Abner
 				"アルデン"+HelperFunction.MaleGenderStr, //Alden

@@ -273,8 +273,8 @@ public class SheepSpawner : MBehaviour {
 				SaveData.instance.RemoveItem(FarmItem.food1);
 				FarmController.LogTab(TextLocalization.Language.text("foodBroken"));
 				// When the food ran out during the absence, only the minutes up to its expiry
-				// count as fed. Food that expired before the last save gives nothing here, and
-				// minutesFed keeps its earlier value.
+				// count as fed. Food that expired before the last save gives nothing.
+				SaveData.instance.minutesFed = 0;
 				if(SaveData.instance.foodExpire > SaveData.instance.timeStamp)
 				{
 					SaveData.instance.minutesFed = (SaveData.instance.foodExpire - SaveData.instance.timeStamp).TotalMinutes;

@@ -26,7 +26,7 @@ public class SkeletonUtilityKinematicShadow : MonoBehaviour {
 			shadowRoot.hideFlags = HideFlags.HideInHierarchy;
 
 		if (parent == null)
-			shadowRoot.transform.parent = transform.root;
+			shadowRoot.transform.parent = transform.root == transform ? null : transform.root;
 		else
 			shadowRoot.transform.parent = parent;
 

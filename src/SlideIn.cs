@@ -71,6 +71,7 @@ public class SlideIn : MBehaviour {
 	}
 	
 	void slideOut(){
+		StopAllCoroutines();
 		StartCoroutine(tween(false));
 	}
 }

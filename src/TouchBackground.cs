@@ -314,9 +314,9 @@ public class TouchBackground : MonoBehaviour
 			if (nonStack != draggable && draggable.collider.bounds.Intersects(bound))
 			{
 				Vector2 dir = UnityEngine.Random.insideUnitCircle.normalized * draggable.collider.bounds.size.x * 1.1f;
-				// The recursive call leaves ignoreTrigger at false, so a retry that lands outside
-				// fires OutOfBoundTrigger.
-				return TouchBackground.ClosestMovableNonStack(nonStack, new Vector3(result.x + dir.x, result.y + dir.y, result.z), inwards, ttl - 1);
+				// The recursive call passes ignoreTrigger on, so a retry that lands outside fires
+				// OutOfBoundTrigger only when the caller allows it.
+				return TouchBackground.ClosestMovableNonStack(nonStack, new Vector3(result.x + dir.x, result.y + dir.y, result.z), inwards, ttl - 1, ignoreTrigger);
 			}
 		}
 		return result;
@@ -531,6 +531,7 @@ public class TouchBackground : MonoBehaviour
 			{
 				this.momentum = Vector2.zero;
 			}
+			base.StopAllCoroutines();
 			this.unsetTouch();
 		}
 		else
@@ -540,7 +541,8 @@ public class TouchBackground : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends LongPress after 0.2 s unless a second finger appears or the camera starts moving.
+	/// Sends LongPress after 0.2 s unless a second finger appears, the camera starts moving or the
+	/// touch is released (OnPress stops it).
 	/// </summary>
 	private System.Collections.IEnumerator LongPressMessage(Collider target)
 	{
@@ -610,7 +612,7 @@ public class TouchBackground : MonoBehaviour
 				{
 					// Threshold is 1% of screen area in squared pixels; on 1000x500 the swipe must
 					// exceed about 71 px.
-					if (deltaPos.x > 0 && deltaPos.sqrMagnitude > Screen.height * Screen.width * 0.01f)
+					if (deltaPos.y > 0 && deltaPos.sqrMagnitude > Screen.height * Screen.width * 0.01f)
 					{
 						// Gestures of any direction share a one-second cooldown.
 						if (Time.time - cooldownTimer > 1f)
@@ -621,7 +623,7 @@ public class TouchBackground : MonoBehaviour
 							tapPos = Vector2.zero;
 						}
 					}
-					else if (deltaPos.x < 0 && deltaPos.sqrMagnitude > Screen.height * Screen.width * 0.01f)
+					else if (deltaPos.y < 0 && deltaPos.sqrMagnitude > Screen.height * Screen.width * 0.01f)
 					{
 						if (Time.time - cooldownTimer > 1f)
 						{

@@ -19,10 +19,9 @@ public class ZoneSwitchButton : MBehaviour {
 		}else{
 			DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Click");
 			mySprite.color = Color.white;
-			// The slide-out starts only when the switcher accepts the move, so taps during a
+			// The switcher slides the arrow out when it accepts the move, so taps during a
 			// camera move are ignored.
-			if(switcher.TrySwitch(up))
-				StartCoroutine(switchButton());
+			switcher.TrySwitch(up);
 		}
 	}
 	

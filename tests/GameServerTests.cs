@@ -84,11 +84,13 @@ public class GameServerTests
 		TcpForm form = new TcpForm();
 		form.AddField("cmd", "sendQnA");
 		form.AddField("message", "say \"hi\"\nbye");
+		form.AddField("folder", "C:\\Games\\");
 		string sent = form.FinalizeD();
 		Assert.StartsWith(TcpNetwork.keyIndex, sent);
 		JsonObject back = GameServerStandIn.Server.Decrypt(NodeEncrypt.key, sent.Substring(TcpNetwork.keyIndex.Length).Trim());
 		Assert.Equal("sendQnA", (string)back["cmd"]);
 		Assert.Equal("say \"hi\"\nbye", (string)back["message"]);
+		Assert.Equal("C:\\Games\\", (string)back["folder"]);
 
 		NodeEncrypt.key = new byte[32];
 		Assert.Equal("Invalid key", Call(cb => GameServer.qlogin("Tester", "en", cb)).err);

@@ -143,9 +143,14 @@ public class MahjongHandTests
 	public void M5_InGameBar()
 	{
 		StartMahjong();
-		// With no leaderboard loaded (as offline) the opponents get made-up names.
-		((System.Collections.IDictionary)typeof(GameServer).GetField("boards", Any).GetValue(null)).Clear();
-		Table();
+		// With no other name on the leaderboard (none loaded, as offline, or only the player's own) the
+		// opponents get made-up names.
+		var boards = (Dictionary<string, SimpleJSON.JSONNode>)typeof(GameServer).GetField("boards", Any).GetValue(null);
+		boards.Clear();
+		string me = MjSave.instance.playerName;
+		boards["playerLvl"] = SimpleJSON.JSON.Parse("{\"all\":[{\"nick\":\"" + me + "\"},{\"nick\":\"" + me + "|TLE00006\"}]}");
+		Assert.True(System.Threading.Tasks.Task.Run(() => Table()).Wait(60000));
+		Assert.NotEqual(me, Text("MjTable/nameTag1/nameLabel"));
 		Assert.StartsWith("MjPlayer", Text("MjTable/nameTag1/nameLabel"));
 		Engine.Run(1f);
 		Transform panel = Engine.Find("P5UI_MA2_PlayerInfo/m_MovePanel").transform;
@@ -250,6 +255,18 @@ public class MahjongHandTests
 		List<MjTile> kongs;
 		Assert.Equal(0x06, h.ReachCheck(out kongs));
 		Assert.Equal(new[] { F("5m") }, kongs.Select(t => t.face));
+	}
+
+	[Fact]
+	public void AiStyleAndDealAssist()
+	{
+		Bare(1);
+		// Ten characters: aggressiveness 3 turns the AI to one suit; without it the common style stays.
+		MjTile[] hand = T("1m 1m 2m 3m 4m 5m 6m 7m 8m 9m 2s 5s 8s 3p 6p E").Select(v => (MjTile)v).Append((MjTile)0).ToArray();
+		Assert.Equal(MjAI.FlushLike, new MjAI(hand, 0, MjAI.FlushLike | MjAI.Common, 3).AIMODE);
+		Assert.Equal(MjAI.Common, new MjAI(hand, 0, MjAI.FlushLike | MjAI.Common, 0).AIMODE);
+		// The deal assist reads the stage's own entries: stage 0 has two, with their chances.
+		Assert.Equal(new[] { 0.6f, 0.4f }, MjConfig.Instance.getCheatByStage(0).Select(c => c.percent));
 	}
 
 	[Fact]

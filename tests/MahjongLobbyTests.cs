@@ -367,6 +367,14 @@ public class MahjongLobbyTests
 		Assert.Equal(new[] { "Welcome", "A title" }, GameServer.Mail.Select(m => m.subject));
 		Assert.Equal("A title", Text("Mail/scrollView/mail0(Clone)/subjectLabel"));
 		Assert.Equal(1, Active("Mail/scrollView", "mail0(Clone)"));
+		// The mail gone on the server: reopened, the list shows no row.
+		PlayerOnServer.Mail.Clear();
+		GameServer.getMail(null);
+		Engine.Run(0.5f);
+		Host.Do("click btnCustomerService");
+		Host.Do("click btnMail");
+		Assert.Equal(0, Active("Mail/scrollView", "mail0(Clone)"));
+		Assert.False(Shown("Mail/mail0"));
 	}
 
 	[Fact]
@@ -386,6 +394,14 @@ public class MahjongLobbyTests
 		Host.Do("click btnMail");
 		Host.Do("click btnCustomerService");
 		Assert.Equal(new[] { greet, me + ": Where is my bonus?", me + ": Thanks" }, list.paragraphs);
+		// A question the server refuses (the session was lost) gets no auto-reply; the error shows.
+		string token = GameServer.AccessToken;
+		GameServer.AccessToken = "lost";
+		Host.Do("type CustomerService/input Hello?");
+		Engine.Run(0.5f);
+		GameServer.AccessToken = token;
+		Assert.DoesNotContain("[FF0000]" + L.text("bugreportAutoReply") + "[-]", list.paragraphs);
+		Assert.Contains("Not logged in", Text("TextEffect/noticeLabel"));
 	}
 
 	static UniWebView OpenOfferwall()
@@ -403,7 +419,7 @@ public class MahjongLobbyTests
 		Host.Do("click btnMall");
 		UniWebView view = OpenOfferwall();
 		Assert.True(view.visible);
-		Assert.StartsWith("http://www.offerportal.example/offerwall/list2.php?game=" + GameServer.GameID + "&imei=" + GameServer.IMEI + "&lang=", view.url);
+		Assert.StartsWith("https://www.offerportal.example/offerwall/list2.php?game=" + GameServer.GameID + "&imei=" + GameServer.IMEI + "&lang=", view.url);
 		Assert.True(Loading.isShowing);
 		// An offer opened: its store page, the package kept to check.
 		view.SendMessageFromPage("uniwebview://open?url=http://www.offerportal.example/app/farmpuzzle&bundle=com.example.farmpuzzle");

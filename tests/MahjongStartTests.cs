@@ -133,6 +133,8 @@ public class MahjongStartTests
 	public void M21_PrototypeScreens()
 	{
 		StartMahjong();
+		// Opened by code before its first frame, the popup keeps what it was opened with.
+		Engine.Find("P5UI_212_upgrade").GetComponent<P5UI_212_upgrade>().OpenWindow("coin", 300);
 		// screen, a button on it, what it logs
 		string[,] screens = {
 			{ "P5UI_000", "m_GPButton", "P5UI_000 OnGPClick" }, { "P5UI_001", "m_PrintButton", "P5UI_001 OnPrintClick" },
@@ -142,7 +144,7 @@ public class MahjongStartTests
 			{ "P5UI_120Lobby", "m_HeadButton", "P5UI_120Lobby OnHeadClick" }, { "P5UI_122", "m_ApplyButton", "Now HeadItem Key = HeadItemKey0" },
 			{ "P5UI_122_HeadTab", "m_ApplyButton", "Now HeadItem Key = HeadItemKey0" }, { "P5UI_123", "m_CancelButton", "P5UI_123 OnCancelClick" },
 			{ "P5UI_125_TitleTab", "m_ApplyButton", "Now TitleItem Key = TLE00000" }, { "P5UI_211_GoldBox", "m_UpgradeButton", "P5UI_211 OnUpgradeClick" },
-			{ "P5UI_212_upgrade", "m_UpgradeButton", "P5UI_212 OnUpgradeClick , type = stone , 10" },
+			{ "P5UI_212_upgrade", "m_UpgradeButton", "P5UI_212 OnUpgradeClick , type = coin , 300" },
 			{ "P5UI_213_vip", "m_ConfirmButton", "P5UI_213 OnConfirmClick , type = stone , 10" },
 			{ "P5UI_Act", "m_BannerButton", "P5UI_Act OnBannerClick , key = http://www.northwind.example/" },
 			{ "P5UI_MA5_TotalReport", "m_LobbyButton", "P5UI_MA5_TotalReport OnLobbyClick" },
@@ -156,6 +158,10 @@ public class MahjongStartTests
 			Host.Do("click " + screens[i, 0] + "/" + screens[i, 1]);
 			Assert.Contains(screens[i, 2], Debug.History);
 		}
+		// The lobby panel's toggles switch their look.
+		Host.Do("click btnP5UI_100");
+		Host.Do("click P5UI_100/m_SocialButton");
+		Assert.Equal("BTNCmn04b", Sprite("P5UI_100/m_SocialButton"));
 		Host.Do("click btnP5UI_124");
 		Assert.False(Shown("PlayerLobbyInfo"));
 		Assert.True(Shown("P5UI_124"));
@@ -165,7 +171,8 @@ public class MahjongStartTests
 		Assert.Equal("X 10", Text("P5UI_111/day1/m_Count"));
 		Assert.Equal("ICNIT001", Sprite("P5UI_111/day1/m_Icon"));
 		Host.Do("click btnP5UI_212_upgrade");
-		Assert.Equal(TextLocalization.Language.text("21200") + "10", Text("P5UI_212_upgrade/m_message"));
+		Assert.Equal(TextLocalization.Language.text("21200") + "300", Text("P5UI_212_upgrade/m_message"));
+		Assert.Equal("ICNIT000", Sprite("P5UI_212_upgrade/m_Icon"));
 		Host.Do("click btnP5UI_122_HeadTab");
 		Engine.Run(0.5f);
 		Host.Do("click P5UI_122_HeadTab/m_LeftButton");

@@ -577,6 +577,7 @@ public class SharedScriptsTests
 			w[1].neighbor.AddRange(new[] { w[0], w[2] });
 			w[2].neighbor.AddRange(new[] { w[1], w[3] });
 			w[3].neighbor.AddRange(new[] { w[0], w[2] });
+			Add<Waypoint>("wpE").transform.position = new Vector3(9, 0, 9);
 			agent = Add<WaypointAgent>("shepherd");
 			agent.transform.position = new Vector3(0.3f, 0, 0.5f);
 		});
@@ -587,6 +588,8 @@ public class SharedScriptsTests
 		Assert.True(agent.IsMoving);
 		Engine.Run(1.2f);
 		Assert.True(agent.transform.position.x > 1f && Math.Abs(agent.transform.position.z) < 0.5f);
+		// A destination with no route is refused; the agent keeps to its path.
+		agent.SetPath("wpE");
 		Engine.Run(3f);
 		Near(new Vector3(4, 0, 3), agent.transform.position, 0.25f);
 		Assert.Equal("wpC", agent.currentWaypoint.name);
@@ -646,7 +649,10 @@ public class SharedScriptsTests
 			bone.gameObject.AddComponent<Joint>().connectedAnchor = new Vector3(1, 0, 0);
 			arm = bone.transform;
 		});
+		// A top-level skeleton with no parent set: its copy stays at the top level and keeps its physics.
+		Go("puppet").AddComponent<Rigidbody>().gameObject.AddComponent<SkeletonUtilityKinematicShadow>();
 		Engine.Frame();
+		Assert.NotNull(Engine.Find("puppet(Clone)").GetComponent<Rigidbody>());
 		GameObject copy = Engine.Find("shadows/skeleton(Clone)");
 		Assert.NotNull(copy);
 		Assert.Null(copy.GetComponent<SkeletonUtilityKinematicShadow>());
@@ -736,6 +742,7 @@ public class SharedScriptsTests
 		int win = 0.AddBit(3).AddBit(5);
 		Assert.True(win.HasBit(5) && win.HasBit(3) && !win.HasBit(4));
 		Assert.Equal(2, win.BitCount());
+		Assert.Equal(3, win.AddBit(31).BitCount());
 		Assert.Equal(136, new int[34].Populate(4).Sum());
 	}
 }

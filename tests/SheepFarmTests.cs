@@ -238,11 +238,14 @@ public class SheepFarmTests : IDisposable
 		f.Builds[1].Rank = 1;
 		Play();
 		Transform cam = Camera.main.transform;
+		// The arrows sit apart and trade places once per switch.
+		Find("DownButton").transform.localPosition = new Vector3(0f, -100f, 0f);
 		Host.Do("click UpButton");
 		Engine.Run(1f);
 		Assert.Equal(7f, cam.localPosition.y, 2);
 		Assert.True(Shown("DownButton"));
 		Assert.False(Shown("UpButton"));
+		Assert.Equal(0f, Find("DownButton").transform.localPosition.y, 2);
 		foreach (float y in new[] { -7f, -8f, -7f })
 		{
 			Host.Do("drag Background 0 " + (y == -7f && cam.localPosition.y < -7.5f ? -200 : 200));
@@ -262,5 +265,28 @@ public class SheepFarmTests : IDisposable
 		for (int i = 0; i < 8; i++) Host.Do("drag Background 400 0");
 		Engine.Run(1f);
 		Assert.InRange(cam.position.x, -8.2f, -6f);
+
+		// With up as right, a swipe up drifting left is a swipe right.
+		TouchBackground bg = Find("Background").GetComponent<TouchBackground>();
+		bool? left = null;
+		bg.UpIsRight = true;
+		bg.GestureHorizontal += b => left = b;
+		Host.Do("drag Background -20 200");
+		Assert.False(left);
+
+		// A long-press object gets LongPress when held, not on a quick tap.
+		GameObject held = new GameObject("held") { layer = 8 };
+		held.transform.position = new Vector3(cam.position.x, cam.position.y, 0f);
+		held.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 20f);
+		LongPressed got = held.AddComponent<LongPressed>();
+		Host.Do("click held");
+		Engine.Run(0.5f);
+		Assert.Equal(0, got.count);
+		Host.Do("press held");
+		Engine.Run(0.5f);
+		Host.Do("release held");
+		Assert.Equal(1, got.count);
 	}
+
+	class LongPressed : MonoBehaviour { public int count; void LongPress() { count++; } }
 }

@@ -133,6 +133,12 @@ public class SheepShopTests
 		int coins = farm.Get("coin");
 		Tap("AA01001(Clone)");
 		Assert.Equal("AA01001", ObservePanel.subject.breedName);
+		// a sale the server refuses (the sheep already sold elsewhere) pays nothing
+		farm.Pets[0].Status = 99;
+		Host.Do("click SellButton");
+		Host.Do("click YesButton");
+		Coins(coins);
+		farm.Pets[0].Status = 1;
 		Host.Do("click SellButton");
 		Assert.Equal(Say("confirmSell"), Text("confirmWindow/description"));
 		DarkTonic.MasterAudio.MasterAudio.TakePlayed();
@@ -306,6 +312,12 @@ public class SheepShopTests
 		Engine.Run(3f);
 		Assert.NotNull(Find("hammer(Clone)"));
 		Assert.Matches("^0:2[5-7]$", Engine.Roots.SelectMany(r => r.GetComponentsInChildren<UILabel>()).First(l => l.name == "timerTagTemplate(Clone)").text);
+		// a gem finish the server refuses (its gems spent elsewhere) gives the gems back
+		farm.Stats["gem"] = 0;
+		Host.Do("click Building1");
+		Host.Do("click YesButton");
+		Assert.Equal(10, (int)SaveData.instance.gem);
+		farm.Stats["gem"] = 10;
 		Later(30f);
 		Assert.NotNull(Find("donePost(Clone)"));
 		Host.Do("click Building1");
@@ -323,6 +335,11 @@ public class SheepShopTests
 		Host.Do("click Building1");
 		Host.Do("click warehouse/UpgradeButton");
 		Assert.False(Shown("genericBuilding/UpgradeButton"));
+		farm.Stats["gem"] = 0;
+		Host.Do("click genericBuilding/GemSpeedButton");
+		Host.Do("click YesButton");
+		Assert.Equal(10, (int)SaveData.instance.gem);
+		farm.Stats["gem"] = 10;
 		Host.Do("click genericBuilding/GemSpeedButton");
 		Assert.Equal("1", Text("confirmWindow/priceLabel"));
 		Host.Do("click YesButton");

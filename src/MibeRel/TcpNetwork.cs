@@ -52,7 +52,7 @@ namespace MibeRel
             sb.Append('\"')
               .Append(key)
               .Append("\":\"")
-              .Append(value.Replace("\"", "\\\""))
+              .Append(value.Replace("\\", "\\\\").Replace("\"", "\\\""))
               .Append('\"');
         }
 
@@ -70,8 +70,6 @@ namespace MibeRel
 
         public string FinalizeD()
         {
-            sb.Replace("\\", "\\\\");
-            sb.Replace("\\\\\"", "\\\"");
             sb.Replace("\n", "\\n");
             sb.Replace("\r", "\\r");
             sb.Replace("\t", "\\t");

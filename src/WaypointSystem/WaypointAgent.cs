@@ -67,10 +67,11 @@ namespace WaypointSystem{
 		}
 
 		public void SetPath( Waypoint target ){
-			path = GetPath( target );
-			if( path == null ){
+			Waypoint[] newPath = GetPath( target );
+			if( newPath == null ){
 				return;
 			}
+			path = newPath;
 			pathIdx = 0;
 			// When the route is changed mid-move and the agent is already heading to path[1], it
 			// skips path[0] so it does not turn back.
