@@ -1,7 +1,7 @@
 /*
  * A timed-stage entry that only displays values. Setup writes the stage name, the stakes, the
- * condition and the entry cost, and optionally a banner message. The key it stores can be read
- * back with GetKeyText, but this item hooks no click itself.
+ * condition and the entry cost, and optionally a banner message and the time left. The key it
+ * stores can be read back with GetKeyText, but this item hooks no click itself.
  */
 using UnityEngine;
 
