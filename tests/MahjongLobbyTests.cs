@@ -6,7 +6,7 @@ using ElbeTix;
 using SimpleJSON;
 using TapjoyUnity;
 using UnityEngine;
-using UnityEngine.Ads;
+using UnityEngine.Advertisements;
 using Xunit;
 using static TestGame;
 using L = TextLocalization.Language;

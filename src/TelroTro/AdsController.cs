@@ -6,7 +6,7 @@
  * showing any of them blocks all of them; rewarded video bypasses it.
  */
 using UnityEngine;
-using UnityEngine.Ads;
+using UnityEngine.Advertisements;
 using ChartboostSDK;
 using System;
 

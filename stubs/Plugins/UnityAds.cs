@@ -1,7 +1,7 @@
-// Stand-in for Unity Ads (legacy SDK, namespace as src imports it): records each ad shown; ads end at once.
+// Stand-in for Unity Ads (legacy SDK, UnityEngine.Advertisements): records each ad shown; ads end at once.
 using System.Collections.Generic;
 
-namespace UnityEngine.Ads
+namespace UnityEngine.Advertisements
 {
 	public class ShowOptions
 	{
