@@ -1,4 +1,4 @@
-// The shared scripts (jobs H1-H11): each test builds the few objects a scene holds, runs frames and checks what
+// The shared scripts: each test builds the few objects a scene holds, runs frames and checks what
 // a player would see. Scene 90 is this file's own scene table entry.
 using System;
 using System.Linq;
@@ -50,7 +50,7 @@ public class SharedScriptsTests
 		$"want {want.r},{want.g},{want.b},{want.a} got {got.r},{got.g},{got.b},{got.a}");
 
 	[Fact]
-	public void H1_TextEffect_PopUpsQueueAndNotices()
+	public void TextEffect_PopUpsQueueAndNotices()
 	{
 		TextEffect te = null;
 		Scene(() =>
@@ -105,7 +105,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H2_PanelsTabsButtonsConfirmAndLoading()
+	public void PanelsTabsButtonsConfirmAndLoading()
 	{
 		Board board = null;
 		ButtonGeneric generic = null;
@@ -260,7 +260,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H3_Effects()
+	public void Effects()
 	{
 		SetStatic(typeof(NguiUtilCoroutine), "_init", false);
 		Engine.Prefabs["GFX/testWin"] = () => { GFX g = new GameObject("testWin").AddComponent<GFX>(); g.lifeTime = 0.5f; return g.gameObject; };
@@ -435,7 +435,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H4_ScreenFitting()
+	public void ScreenFitting()
 	{
 		foreach (Type t in new[] { typeof(AspectRatioFixer), typeof(CamAspectRatioAdjust) })
 		{
@@ -469,7 +469,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H5_SceneLoading()
+	public void SceneLoading()
 	{
 		Engine.Scenes[91] = () => Go("extraRoom");
 		Engine.Scenes[92] = () => Go("nextScene");
@@ -507,7 +507,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H6_WebViewScenes()
+	public void WebViewScenes()
 	{
 		Scene(() =>
 		{
@@ -538,7 +538,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H7_BackKeyQuitDialog()
+	public void BackKeyQuitDialog()
 	{
 		Scene(() => Go("game"));
 		AndroidQuitDialog.SetActive(true);
@@ -560,7 +560,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H8_WaypointAgentFollowsPath()
+	public void WaypointAgentFollowsPath()
 	{
 		WaypointController.Release();
 		WaypointAgent agent = null;
@@ -598,7 +598,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H9_CollisionAndAvoidance()
+	public void CollisionAndAvoidance()
 	{
 		Actor a = null, b = null, box = null;
 		Scene(() =>
@@ -629,7 +629,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H10_KinematicShadowBonesFollow()
+	public void KinematicShadowBonesFollow()
 	{
 		SkeletonUtilityKinematicShadow shadow = null;
 		Transform arm = null;
@@ -672,7 +672,7 @@ public class SharedScriptsTests
 	}
 
 	[Fact]
-	public void H11_SmallHelpers()
+	public void SmallHelpers()
 	{
 		Camera cam = null;
 		Draggable sheep = null;
