@@ -4,8 +4,8 @@ public class MBehaviour : MonoBehaviour
 {
     private Transform _transform;
     private GameObject _gameObject;
-    private new Collider _collider;
-    private new Renderer _renderer;
+    private Collider _collider;
+    private Renderer _renderer;
 
     [HideInInspector]
     public string poolName = string.Empty;
