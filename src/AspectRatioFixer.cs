@@ -31,17 +31,16 @@ public class AspectRatioFixer : MonoBehaviour
 
 	private static void initialize(orientationType orient)
 	{
-		float currentScreenRate2 = (float)Screen.width / (float)Screen.height;
+		float currentScreenRate = (float)Screen.width / (float)Screen.height;
 		if (orient == orientationType.horizontal)
 		{
-			currentScreenRate2 = 1f / currentScreenRate2;
+			currentScreenRate = 1f / currentScreenRate;
 		}
-		float h = currentScreenRate2;
 		// Compares against a 9:16 ratio (0.5625); a 3:4 screen (0.75) gives fixRate about 1.333.
-		if (h > 0.563f)
+		if (currentScreenRate > 0.563f)
 		{
 			needFix = true;
-			fixRate = h / 0.5625f;
+			fixRate = currentScreenRate / 0.5625f;
 		}
 		init = true;
 	}
