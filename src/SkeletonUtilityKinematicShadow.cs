@@ -40,13 +40,13 @@ public class SkeletonUtilityKinematicShadow : MonoBehaviour {
 		// of the X axis, which is the accumulated X scale. For example, a lossy X scale of 0.01
 		// gives 0.01. The copy's scale is reset to one, so its joints' connected anchors are
 		// multiplied by this value.
-		Vector3 forward = transform.TransformPoint(Vector3.right);
-		float zComponent = Vector3.Distance(transform.position, forward);
+		Vector3 scaleRef = transform.TransformPoint(Vector3.right);
+		float scale = Vector3.Distance(transform.position, scaleRef);
 		shadowRoot.transform.localScale = Vector3.one;
 
 		Joint[] joints = shadowRoot.GetComponentsInChildren<Joint>();
 		foreach (Joint j in joints)
-			j.connectedAnchor *= zComponent;
+			j.connectedAnchor *= scale;
 
 		// These lookups search the original hierarchy, not the copy, so that the original no
 		// longer simulates physics.
