@@ -45,7 +45,7 @@ public class FadeInOut : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// This coroutine is never started in the shown code. Update does the animation instead.
+	/// This coroutine is never started. Update does the animation instead.
 	/// </summary>
 	IEnumerator tween(){
 		fadeInTimer = flyInTimer = 0;

@@ -104,7 +104,7 @@ namespace WaypointSystem{
 				for( int i=0; i < currNode.neighbor.Count; i++ ){
 					if( currNode.neighbor[i] != null ){
 						// cameFrom is null for nodes not reached yet. The start node is also null,
-						// so a link back to it can overwrite it. Line 1011 clears that link.
+						// so a link back to it can overwrite it. The walk back below clears that link.
 						if( currNode.neighbor[i].cameFrom == null ){
 							currNode.neighbor[i].cameFrom = currNode;
 							currNode.neighbor[i].distance = currNode.distance + ( currNode.neighbor[i].transform.position - currNode.transform.position ).magnitude;
