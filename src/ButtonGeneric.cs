@@ -29,7 +29,7 @@ public class ButtonGeneric : MBehaviour
 		this.origColor = this.mySprite.color;
 		this.greyColor = new Color(this.origColor.r * 0.5f, this.origColor.g * 0.5f, this.origColor.b * 0.5f, 1f);
 		// An empty sound name disables the click sound.
-		this.hasSound = ((this.sound.Length > 0) ? true : false);
+		this.hasSound = this.sound.Length > 0;
 	}
 
 	/// <summary>
