@@ -1,6 +1,6 @@
-// The mahjong table (issue 9): M3 a hand against three AI seats, M4 score and result, M5 the in-game bar,
+// The mahjong table: a hand against three AI seats, score and result, the in-game bar,
 // then the rules under them: fixed hands through MjHand.GetPoints/MjAI, meld and reach detection, kongs
-// (M3's hand is the whole hand run to its end).
+// (PlayAHand's hand is the whole hand run to its end).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +81,7 @@ public class MahjongHandTests
 	}
 
 	[Fact]
-	public void M3_PlayAHand()
+	public void PlayAHand()
 	{
 		StartMahjong();
 		Table();
@@ -114,7 +114,7 @@ public class MahjongHandTests
 	}
 
 	[Fact]
-	public void M4_ScoreAndResult()
+	public void ScoreAndResult()
 	{
 		StartMahjong();
 		Table(0);
@@ -140,7 +140,7 @@ public class MahjongHandTests
 	}
 
 	[Fact]
-	public void M5_InGameBar()
+	public void InGameBar()
 	{
 		StartMahjong();
 		// With no other name on the leaderboard (none loaded, as offline, or only the player's own) the

@@ -1,4 +1,4 @@
-// The mahjong lobby's panels, M7-M19: each run from scene 0 through the host's commands, with the
+// The mahjong lobby's panels: each run from scene 0 through the host's commands, with the
 // game-server stand-in in this process.
 using System;
 using System.Linq;
@@ -37,7 +37,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M7_Mall()
+	public void Mall()
 	{
 		StartMahjong();
 		int gem = Gem, coin = Coin;
@@ -101,7 +101,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M8_Ranking()
+	public void Ranking()
 	{
 		StartMahjong();
 		GameServerStandIn.Player best = server.Players.OrderByDescending(p => p.Farms.ContainsKey("mj") ? p.Farms["mj"].Get("coin") : -1).First();
@@ -129,7 +129,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M9_Missions()
+	public void Missions()
 	{
 		StartMahjong();
 		Host.Do("click btnMission");
@@ -157,7 +157,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M10_CoinBank()
+	public void CoinBank()
 	{
 		StartMahjong();
 		server.Shift = TimeSpan.FromHours(3);
@@ -184,7 +184,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M11_Profile()
+	public void Profile()
 	{
 		StartMahjong();
 		foreach (GameServerStandIn.Player p in server.Players) p.FbId = p.GoogleId = string.Empty;
@@ -207,7 +207,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M12_Title()
+	public void Title()
 	{
 		StartMahjong();
 		// The title that came by mail.
@@ -226,7 +226,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M13_TableSkins()
+	public void TableSkins()
 	{
 		StartMahjong();
 		// Owned: the default wallpaper and tile back too, each listed once.
@@ -255,7 +255,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M14_SettingsBar()
+	public void SettingsBar()
 	{
 		string device = StartMahjong();
 		Host.Do("click MjHUD/SysSettingBar/m_SettingButton");
@@ -297,7 +297,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M15_Friends()
+	public void Friends()
 	{
 		string other = StartMahjong();
 		string otherNick = GameServer.playerInfo.nick, otherID = GameServer.playerInfo.pid;
@@ -341,7 +341,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M16_Mail()
+	public void Mail()
 	{
 		StartMahjong();
 		int coin = Coin;
@@ -378,7 +378,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M17_CustomerService()
+	public void CustomerService()
 	{
 		StartMahjong();
 		string me = MjSave.instance.playerName;
@@ -411,7 +411,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M18_OfferwallAndRewardedVideo()
+	public void OfferwallAndRewardedVideo()
 	{
 		StartMahjong();
 		TelroTro.AdsController.init("YOUR_AD_APP_ID_2"); // as the sheep start does; the mahjong start does not
@@ -452,7 +452,7 @@ public class MahjongLobbyTests
 	}
 
 	[Fact]
-	public void M19_Leaderboards()
+	public void Leaderboards()
 	{
 		string device = StartMahjong();
 		// A title taken: the boards of the next start show the name alone.

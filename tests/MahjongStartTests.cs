@@ -1,4 +1,4 @@
-// The mahjong game's start: M1 start-up and lobby, M2 stage choice, M20 log out, M21 prototype screens,
+// The mahjong game's start: start-up and lobby, stage choice, log out, prototype screens,
 // each run from scene 0 through the host's commands with the game-server stand-in in this process.
 using ElbeTix;
 using UnityEngine;
@@ -8,7 +8,7 @@ using static TestGame;
 public class MahjongStartTests
 {
 	[Fact]
-	public void M1_StartUpAndLobby()
+	public void StartUpAndLobby()
 	{
 		string device = StartMahjong();
 		Assert.Equal(GameServer.playerInfo.nick, Text("MjHUD/m_PlayerName"));
@@ -45,7 +45,7 @@ public class MahjongStartTests
 	}
 
 	[Fact]
-	public void M2_PickAStage()
+	public void PickAStage()
 	{
 		string device = StartMahjong();
 		// A match left from the bar: the main hall's stages still play against the AI.
@@ -107,7 +107,7 @@ public class MahjongStartTests
 	}
 
 	[Fact]
-	public void M20_LogOutAndRestart()
+	public void LogOutAndRestart()
 	{
 		StartMahjong();
 		string pid = GameServer.playerInfo.pid;
@@ -130,7 +130,7 @@ public class MahjongStartTests
 	}
 
 	[Fact]
-	public void M21_PrototypeScreens()
+	public void PrototypeScreens()
 	{
 		StartMahjong();
 		// Opened by code before its first frame, the popup keeps what it was opened with.

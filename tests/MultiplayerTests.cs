@@ -1,4 +1,4 @@
-// M6: multiplayer mahjong through the stand-in server's rooms, played from the lobby as a player would.
+// Multiplayer mahjong through the stand-in server's rooms, played from the lobby as a player would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +70,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void M6_MultiplayerMatches()
+	public void MultiplayerMatches()
 	{
 		StartMahjong();
 		GameServerStandIn.Player player = PlayerOnServer;
