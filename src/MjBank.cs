@@ -103,7 +103,7 @@ public class MjBank : MonoBehaviour {
     ItemCost Cost()
     {
         int idx = GetBrIDX(GameServer.BuildList[0].rank + 1);
-        return new ItemCost((InGameCurrency)((string)GameServer.BuildReq["array"][idx]["currency"] == "gem" ? 2 : 0), GameServer.BuildReq["array"][idx]["price"].AsInt);
+        return new ItemCost((string)GameServer.BuildReq["array"][idx]["currency"] == "gem" ? InGameCurrency.gem : InGameCurrency.coin, GameServer.BuildReq["array"][idx]["price"].AsInt);
     }
 
     /// <summary>
