@@ -42,7 +42,7 @@ public struct MjAiSet
 		}
 	}
 
-	public MjAiSet(bool shit)
+	public MjAiSet(bool unused)
 	{
 		sets = new List<MjTile[]>();
 		deadPair = false;

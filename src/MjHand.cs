@@ -819,13 +819,13 @@ public class MjHand : MBehaviour
 		}
 	}
 
-	GenericTrigger GetTapTrigger (int wtf)
+	GenericTrigger GetTapTrigger (int idx)
 	{
 		if (seat > 0) {
             return null;
         }
         return new GenericTrigger(() => {
-            TapTile(wtf);
+            TapTile(idx);
         });
     }
 
