@@ -118,9 +118,7 @@ public class MjBank : MonoBehaviour {
         }
 
         int idx = GetBrIDX(rank);
-        int pr = GameServer.BuildReq["array"][idx]["price"].AsInt / 10;
-
-        return pr;
+        return GameServer.BuildReq["array"][idx]["price"].AsInt / 10;
     }
 
     public void Upgrade()
