@@ -1471,8 +1471,7 @@ public class MjGameControl : MBehaviour
         System.Random rnd = new System.Random();
         // The 144 tile ids are shuffled into draw order. TopTile draws from the front and
         // BottomTile draws from the back.
-        int[] num = Enumerable.Range(1, 144).OrderBy(x => rnd.Next()).ToArray();
-        drawPool = new List<int>(num);
+        drawPool = new List<int>(Enumerable.Range(1, 144).OrderBy(x => rnd.Next()).ToArray());
     }
 
     void shufflePool()
