@@ -43,9 +43,9 @@ public class P5UI_125 : MonoBehaviour {
 				if(has)titleArr.Add(title);
 			}
 			int itemNum = titleArr.Count;
-			var array = new TitleItem[itemNum];
-			array[0] = item1;
-			array[0].Setup("TLE00000",false);
+			var itemList = new TitleItem[itemNum];
+			itemList[0] = item1;
+			itemList[0].Setup("TLE00000",false);
 			for(int i = 1;i < itemNum;i++)
 			{
 				// Item objects from an earlier enable are reused by index and only extra slots are
@@ -56,11 +56,11 @@ public class P5UI_125 : MonoBehaviour {
 				// Items sit 270 units apart along x from slot 0, e.g. slot 3 is 810 to the right
 				// of it.
 				tempGo.transform.localPosition = new Vector3(270*i,0,0)+m_ItemList[0].transform.localPosition;
-				array[i] = tempGo.GetComponent<TitleItem>();
-				array[i].Setup(titleArr[i], false);
+				itemList[i] = tempGo.GetComponent<TitleItem>();
+				itemList[i].Setup(titleArr[i], false);
 			}
 			// Reused objects past itemNum are dropped from the list but not destroyed.
-			m_ItemList = array;
+			m_ItemList = itemList;
 		}
 		
 		//再把TitleItem依序初始化
