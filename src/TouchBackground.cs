@@ -228,8 +228,7 @@ public class TouchBackground : MonoBehaviour
 	/// </summary>
 	public static Vector3 ClosestMovableCanStack(Draggable nonStack, Vector3 obj, float inwards, bool ignoreTrigger = false)
 	{
-		Collider[] movableArea = TouchBackground.instance.MovableArea;
-		foreach (Collider collider in movableArea)
+		foreach (Collider collider in TouchBackground.instance.MovableArea)
 		{
 			if (collider.bounds.Contains(obj))
 			{
@@ -240,8 +239,8 @@ public class TouchBackground : MonoBehaviour
 		{
 			nonStack.OutOfBoundTrigger();
 		}
-		Collider collider2 = TouchBackground.instance.MovableArea[0];
-		Vector3 candidate = collider2.ClosestPointOnBounds(obj);
+		Collider closestArea = TouchBackground.instance.MovableArea[0];
+		Vector3 candidate = closestArea.ClosestPointOnBounds(obj);
 		float closestDist = (candidate - obj).sqrMagnitude;
 		for (int j = 1; j < TouchBackground.instance.MovableArea.Length; j++)
 		{
@@ -251,7 +250,7 @@ public class TouchBackground : MonoBehaviour
 			{
 				closestDist = newDist;
 				candidate = newCandidate;
-				collider2 = TouchBackground.instance.MovableArea[j];
+				closestArea = TouchBackground.instance.MovableArea[j];
 			}
 		}
 		Vector3 distDif = candidate - obj;
@@ -268,8 +267,7 @@ public class TouchBackground : MonoBehaviour
 	public static Vector3 ClosestMovableNonStack(Draggable nonStack, Vector3 obj, float inwards, int ttl = 8, bool ignoreTrigger = false)
 	{
 		bool contained = false;
-		Collider[] movableArea = TouchBackground.instance.MovableArea;
-		foreach (Collider collider in movableArea)
+		foreach (Collider collider in TouchBackground.instance.MovableArea)
 		{
 			if (collider.bounds.Contains(obj))
 			{
@@ -284,20 +282,18 @@ public class TouchBackground : MonoBehaviour
 			{
 				nonStack.OutOfBoundTrigger();
 			}
-			Collider collider2 = TouchBackground.instance.MovableArea[0];
-			Vector3 candidate = collider2.ClosestPointOnBounds(obj);
-			Vector3 vector = candidate - obj;
-			float closestDist = vector.sqrMagnitude;
+			Collider closestArea = TouchBackground.instance.MovableArea[0];
+			Vector3 candidate = closestArea.ClosestPointOnBounds(obj);
+			float closestDist = (candidate - obj).sqrMagnitude;
 			for (int j = 1; j < TouchBackground.instance.MovableArea.Length; j++)
 			{
 				Vector3 newCandidate = TouchBackground.instance.MovableArea[j].ClosestPointOnBounds(obj);
-				Vector3 vector2 = newCandidate - obj;
 				float newDist;
-				if ((newDist = vector2.sqrMagnitude) < closestDist)
+				if ((newDist = (newCandidate - obj).sqrMagnitude) < closestDist)
 				{
 					closestDist = newDist;
 					candidate = newCandidate;
-					collider2 = TouchBackground.instance.MovableArea[j];
+					closestArea = TouchBackground.instance.MovableArea[j];
 				}
 			}
 			result = candidate - obj;
@@ -333,8 +329,7 @@ public class TouchBackground : MonoBehaviour
 			return new Walkable(false, obj);
 		}
 		bool contained = false;
-		Collider[] movableArea = TouchBackground.instance.MovableArea;
-		foreach (Collider collider in movableArea)
+		foreach (Collider collider in TouchBackground.instance.MovableArea)
 		{
 			if (collider.bounds.Contains(obj))
 			{
@@ -345,20 +340,18 @@ public class TouchBackground : MonoBehaviour
 		Vector3 result = obj;
 		if (!contained)
 		{
-			Collider collider2 = TouchBackground.instance.MovableArea[0];
-			Vector3 candidate = collider2.ClosestPointOnBounds(obj);
-			Vector3 vector = candidate - obj;
-			float closestDist = vector.sqrMagnitude;
+			Collider closestArea = TouchBackground.instance.MovableArea[0];
+			Vector3 candidate = closestArea.ClosestPointOnBounds(obj);
+			float closestDist = (candidate - obj).sqrMagnitude;
 			for (int j = 1; j < TouchBackground.instance.MovableArea.Length; j++)
 			{
 				Vector3 newCandidate = TouchBackground.instance.MovableArea[j].ClosestPointOnBounds(obj);
-				Vector3 vector2 = newCandidate - obj;
 				float newDist;
-				if ((newDist = vector2.sqrMagnitude) < closestDist)
+				if ((newDist = (newCandidate - obj).sqrMagnitude) < closestDist)
 				{
 					closestDist = newDist;
 					candidate = newCandidate;
-					collider2 = TouchBackground.instance.MovableArea[j];
+					closestArea = TouchBackground.instance.MovableArea[j];
 				}
 			}
 			result = candidate - obj;
@@ -482,8 +475,7 @@ public class TouchBackground : MonoBehaviour
 	public static Vector3 WorldPoint()
 	{
 		Vector3 TapCoord = new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, 0f);
-		Vector3 _worldPos = TouchBackground.instance.worldCam.ScreenToWorldPoint(TapCoord);
-		return _worldPos;
+		return TouchBackground.instance.worldCam.ScreenToWorldPoint(TapCoord);
 	}
 
 	public static Vector3 WorldPoint(float z)
