@@ -113,9 +113,9 @@ public class BuildController : MonoBehaviour {
 		string type = GetBuildType(id);
 		int rank = GetBuildRank(id);
 		// Rank band for the sprite: ranks 0-4 use Set[0], 5-9 use Set[1], 10 and up use Set[2].
-		int rank3 = 0;
-		if(rank > 4) rank3 = 1;
-		if(rank > 9) rank3 = 2;
+		int rankBand = 0;
+		if(rank > 4) rankBand = 1;
+		if(rank > 9) rankBand = 2;
 		// A four-character type is a building; "landEmpt" is owned empty land; any other type is
 		// land still for sale.
 		if(type.Length == 4 || type == "landEmpt"){
@@ -123,8 +123,8 @@ public class BuildController : MonoBehaviour {
 			if(type.Length == 4){
 				// "BD03" gives index 2; a type with non-numeric characters after the prefix makes
 				// int.Parse throw.
-				int file = int.Parse(type.Substring(2))-1;
-				buildings[id].building.sprite = buildSprites[file].Set[rank3];
+				int spriteSet = int.Parse(type.Substring(2))-1;
+				buildings[id].building.sprite = buildSprites[spriteSet].Set[rankBand];
 				buildings[id].building.enabled = true;
 				buildings[id].upgradeCost = upgradeCost(type, rank);
 				if(BuildList[id].upgrade > 0){
@@ -261,10 +261,10 @@ public class BuildController : MonoBehaviour {
 		
 		// Completing slot 0 can raise its rank, so slots from the old unlocked count up to the new
 		// one are refreshed to enable them.
-		int temp = landUnlocked;
+		int oldUnlocked = landUnlocked;
 		landUnlocked = 4;
 		landUnlocked += BuildList[0].rank > 5 ? BuildList[0].rank+1 : BuildList[0].rank;
-		for(int i = temp; i < landUnlocked; i++){
+		for(int i = oldUnlocked; i < landUnlocked; i++){
 			UpdateBuilding(i);
 		}
 		
@@ -327,11 +327,11 @@ public class BuildController : MonoBehaviour {
 	private void OnCancelOperation(string error, string message){
 		Loading.Hide();
 		if(error != null) return;
-		int gemBack = 0;
+		int refund = 0;
 		// A reply that isn't a number leaves the refund at zero; the refund is credited as coins.
-		int.TryParse(message, out gemBack);
-		if(gemBack > 0){
-			SaveData.earnCurrency(InGameCurrency.coin, gemBack);
+		int.TryParse(message, out refund);
+		if(refund > 0){
+			SaveData.earnCurrency(InGameCurrency.coin, refund);
 		}
 		OpenPanelButton.Open(null);
 		buildings[lastOpen].ReleaseTimer();
@@ -430,8 +430,8 @@ public class BuildController : MonoBehaviour {
 		// Types whose number is 4 to 7 may exist only once, so building a first rank is refused
 		// while one already stands.
 		if(GameServer.BuildReq["array"][brIDX]["rank"].AsInt == 1) {
-			int check = int.Parse(((string)GameServer.BuildReq["array"][brIDX]["type"]).Substring(2));
-			if(check > 3 && check < 8) for(int i = 0; i < GameServer.BuildList.Length; i++){
+			int typeNumber = int.Parse(((string)GameServer.BuildReq["array"][brIDX]["type"]).Substring(2));
+			if(typeNumber > 3 && typeNumber < 8) for(int i = 0; i < GameServer.BuildList.Length; i++){
 				if(GameServer.BuildList[i].type == (string)GameServer.BuildReq["array"][brIDX]["type"])
 					return false;
 			}

@@ -4,7 +4,7 @@ using SimpleJSON;
 public class GenericBuildingPanel : MonoBehaviour
 {
 	public UILabel 		title, message, priceLabel, timeLabel;
-	private ElbeTix.Build 	temp;
+	private ElbeTix.Build 	building;
 	public 		string 	chosenItem;
 	private 	int		BrIDX;
 	
@@ -17,7 +17,7 @@ public class GenericBuildingPanel : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		temp = BuildController.LastBuilding;
+		building = BuildController.LastBuilding;
 		
 		// Looks up the requirement row for the next rank (current rank + 1); -1 means no further
 		// rank is defined, which hides the upgrade button below.
@@ -25,14 +25,14 @@ public class GenericBuildingPanel : MonoBehaviour
 		upgradeCost = BuildController.UpgradeCost;
 		// Characters 2-3 of the type code select the sprite, offset by 2, so a type like "BD02"
 		// gives sprite 0; the index must stay within buildingSprite or no sprite shows.
-		spriteID = int.Parse(temp.type.Substring(2,2))-2;
+		spriteID = int.Parse(building.type.Substring(2,2))-2;
 		for(int i=0; i<buildingSprite.Length; i++)
 		{
 			buildingSprite[i].enabled = (i==spriteID);
 		}
 
-		message.text = TextLocalization.Language.text(temp.type+temp.rank);
-		title.text = TextLocalization.Language.text(temp.type);
+		message.text = TextLocalization.Language.text(building.type+building.rank);
+		title.text = TextLocalization.Language.text(building.type);
 		enterButton.SetActive( spriteID==0 || spriteID==6 || spriteID==7 || spriteID==9);
 		sheepbarnButton.SetActive( spriteID==1);
 		breedButton.SetActive( spriteID==8);
@@ -43,7 +43,7 @@ public class GenericBuildingPanel : MonoBehaviour
 			timeLabel.text = TextLocalization.Language.duration(ElbeTix.GameServer.BuildReq["array"][BrIDX]["buildSec"].AsInt);
 			// Status 1 is treated as idle; any other status means work is in progress, so only the
 			// gem speed-up is offered.
-			if(temp.status==1)
+			if(building.status==1)
 			{
 				upgradeButton.SetActive(true);
 				destroyButton.SetActive(true);
@@ -58,7 +58,7 @@ public class GenericBuildingPanel : MonoBehaviour
 		else{
 			priceLabel.text = "--";
 			timeLabel.text = "--";
-			if(temp.status==1)
+			if(building.status==1)
 			{
 				upgradeButton.SetActive(false);
 				destroyButton.SetActive(true);
@@ -80,8 +80,8 @@ public class GenericBuildingPanel : MonoBehaviour
 	{
 		for(int i=0;i<ElbeTix.GameServer.BuildReq["array"].Count;i++)
 		{
-			if((string)ElbeTix.GameServer.BuildReq["array"][i]["type"] == temp.type && 
-					ElbeTix.GameServer.BuildReq["array"][i]["rank"].AsInt == (temp.rank)+1)
+			if((string)ElbeTix.GameServer.BuildReq["array"][i]["type"] == building.type && 
+					ElbeTix.GameServer.BuildReq["array"][i]["rank"].AsInt == (building.rank)+1)
 			{
 				return i;
 			}
