@@ -89,8 +89,8 @@ public class SheepSpawner : MBehaviour {
 		{
 			// The chance of an event grows with the hours since the last save: p = 1 -
 			// e^(-0.02922*hours). Ten hours away gives about 0.25, and 24 hours gives about 0.50.
-			float firstTerm = (float)(GameServer.ServerTime - SaveData.instance.timeStamp).TotalHours;
-			float p = 1 - Mathf.Exp(-0.00974f*firstTerm*3);
+			float hoursAway = (float)(GameServer.ServerTime - SaveData.instance.timeStamp).TotalHours;
+			float p = 1 - Mathf.Exp(-0.00974f*hoursAway*3);
 			if(UnityEngine.Random.value <= p)
 			{
 				// Random.Range with ints excludes the upper bound, so the result runs from 1 to 5.
@@ -353,8 +353,7 @@ public class SheepSpawner : MBehaviour {
 					
 					// Away time leaves out the minutes covered by feed. Each hour counts as 0.015
 					// against both happiness and health.
-					TimeSpan sayTime = GameServer.ServerTime - SaveData.instance.timeStamp.AddMinutes(SaveData.instance.minutesFed);
-					float awayTime = (float)sayTime.TotalHours;
+					float awayTime = (float)(GameServer.ServerTime - SaveData.instance.timeStamp.AddMinutes(SaveData.instance.minutesFed)).TotalHours;
 					if(awayTime > 0)
 					{
 						happiness -= awayTime*0.015f;

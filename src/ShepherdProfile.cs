@@ -99,11 +99,11 @@ public class ShepherdProfile : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		sheepBreed = "AA01001";
-		int higher = 0;
+		int mostSold = 0;
 
 		for(int c = 0; c < GameServer.GalleryList.Count; c++){
-			if(GameServer.GalleryList[c].AsInt >= higher){
-				higher = GameServer.GalleryList[c].AsInt;
+			if(GameServer.GalleryList[c].AsInt >= mostSold){
+				mostSold = GameServer.GalleryList[c].AsInt;
 				sheepBreed = GameServer.GalleryList.getKeyAt(c);
 			}
 		}
@@ -117,7 +117,7 @@ public class ShepherdProfile : MonoBehaviour {
 		builder.Append((string)ShephardConfig.SheepCfg[sheepBreed]["star"]);
 		builder.Append("\n\n");
 		builder.Append(TextLocalization.Language.text("sheepSold"));
-		builder.Append(higher.ToString("N0"));
+		builder.Append(mostSold.ToString("N0"));
 		
 		farmStats.text = builder.ToString();
 		// Spawning is delayed instead of done right away in Start.
@@ -274,8 +274,8 @@ public class ShepherdProfile : MonoBehaviour {
 	public void SpeedUp(){
 		// One gem per started ten minutes left: 95 minutes remaining costs ceil(9.5) = 10 gems.
 		// This is zero or negative once the finish time is reached.
-		int spd = Mathf.CeilToInt(0.1f * (float)(BuildController.LastBuilding.upgradeFinish - GameServer.ServerTime).TotalMinutes);
-		ConfirmationWindow.Create(TextLocalization.Language.text("gemSpeed"), new ItemCost(InGameCurrency.gem, spd), OnGemSpeedUp);
+		int gems = Mathf.CeilToInt(0.1f * (float)(BuildController.LastBuilding.upgradeFinish - GameServer.ServerTime).TotalMinutes);
+		ConfirmationWindow.Create(TextLocalization.Language.text("gemSpeed"), new ItemCost(InGameCurrency.gem, gems), OnGemSpeedUp);
 	}
 
 	void OnGemSpeedUp(bool result){
