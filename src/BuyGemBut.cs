@@ -12,9 +12,9 @@ public class BuyGemBut : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         mySprite = GetComponent<UISprite>();
-        string tmp = IxnoVex.IapController.instance.getPriceString(sku);
-        if (tmp.Length > 1)
-            priceString = tmp;
+        string price = IxnoVex.IapController.instance.getPriceString(sku);
+        if (price.Length > 1)
+            priceString = price;
 	}
 
     void OnPress(bool pressed)

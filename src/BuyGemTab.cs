@@ -14,9 +14,9 @@ public class BuyGemTab : MonoBehaviour {
 
 	void Awake () {
         instance = this;
-        string tmp = IxnoVex.IapController.instance.getPriceString(sku);
-        if (tmp.Length > 1)
-            priceLabel.text = tmp;
+        string price = IxnoVex.IapController.instance.getPriceString(sku);
+        if (price.Length > 1)
+            priceLabel.text = price;
 	}
 
     public static void OnTransactionCompleted(string error, string message)
