@@ -115,14 +115,14 @@ public class SaveData
 			if (Application.internetReachability == NetworkReachability.NotReachable || ElbeTix.GameServer.playerGoogleInfo == null) {
 				return 0;
 			}
-			int getCount = 0;
+			int unlockedCount = 0;
 			// Assumes TrophyEnum values 0..list.Length-1 line up with TrophyClass.list.
 			for (int i = 0; i < TrophyClass.list.Length; i++)
 			{
 				if (SA_Singleton<GooglePlayManager>.instance.GetAchievement(TrophyClass.getName((TrophyEnum)i)).state == GPAchievementState.STATE_UNLOCKED)
-					getCount++;
+					unlockedCount++;
 			}
-			return getCount;
+			return unlockedCount;
 		}
 	}
 

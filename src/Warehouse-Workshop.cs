@@ -85,8 +85,8 @@ public class Warehouse : MonoBehaviour
 			}
 			else
 			{
-				int j = 0;
-				int r = 0;
+				int templateIdx = 0;
+				int rarityIdx = 0;
 				// Item keys hold a four-character type followed by a rarity letter at index 4;
 				// E..A map to 0..4, indexing the first five templates for tint.
 				string type = Warehouse.stacks[page*8+i].item.Substring(0,4);
@@ -95,57 +95,57 @@ public class Warehouse : MonoBehaviour
 				{
 					case 'A':
 					{
-						r = 4;
+						rarityIdx = 4;
 						break;
 					}
 					case 'B':
 					{
-						r = 3;
+						rarityIdx = 3;
 						break;
 					}
 					case 'C':
 					{
-						r = 2;	
+						rarityIdx = 2;	
 						break;
 					}
 					case 'D':
 					{
-						r = 1;
+						rarityIdx = 1;
 						break;
 					}
 					case 'E':
 					{
-						r = 0;
+						rarityIdx = 0;
 						break;
 					}
 				}
 				if(type == "W001")
 				{
-					j = 0;
+					templateIdx = 0;
 				}
 				else if(type == "P101")
 				{
-					j = 1;
+					templateIdx = 1;
 				}
 				else if(type == "W002")
 				{
-					j = 2;
+					templateIdx = 2;
 				}
 				else if(type == "W003")
 				{
-					j = 3;
+					templateIdx = 3;
 				}
 				else if(type == "P102")
 				{
-					j = 4;
+					templateIdx = 4;
 				}
 				else
 				{
 					// Any unknown type falls back to template 5.
-					j = 5;
+					templateIdx = 5;
 				}
 
-				pallet[i].ShowItem(itemTemplate[j], itemTemplate[r], i);
+				pallet[i].ShowItem(itemTemplate[templateIdx], itemTemplate[rarityIdx], i);
 			}
 		}
 	}
