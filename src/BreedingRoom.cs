@@ -329,13 +329,13 @@ public class BreedingRoom : MonoBehaviour
         // each gender per building.
         if (breedableEwe.Count > 0)
         {
-            breedableEwe[0].status = 1;
+            breedableEwe[0].status = (int)Sheep.Status.Free;
             breedableEwe[0].BackFromGrave();
         }
 
         if (breedableRam.Count > 0)
         {
-            breedableRam[0].status = 1;
+            breedableRam[0].status = (int)Sheep.Status.Free;
             breedableRam[0].BackFromGrave();
         }
 

@@ -398,7 +398,7 @@ public class SaveData
 		// The favefood and knownfood arrays are shared with the old sheep, not copied.
 		newSheep.favefood = sheep.favefood;
 		newSheep.knownfood = sheep.knownfood;
-		newSheep.status = 1;
+		newSheep.status = (int)Sheep.Status.Free;
 		newSheep.hungerUpdate();
 		// The old sheep is removed last, after the new one is in Sheeps.
 		RemoveSheep(sheep);

@@ -45,7 +45,7 @@ public class SellSheepButton : MonoBehaviour {
 			xp = 3 * ((star - 1)/2) + 5;
 			// Only a sheep with status 1 sells for coins; any other status sells for 0, and no
 			// coins or xp are given.
-			if(ObservePanel.subject.status == 1){
+			if(ObservePanel.subject.status == (int)Sheep.Status.Free){
 				price = ShephardConfig.SheepCfg[ObservePanel.subject.breedName]["price"].AsInt;
 				if(SaveData.instance.curse > 0){
 					//half price due to curse

@@ -99,7 +99,7 @@ public class Sheep : MBehaviour
 	
 	public void Cure()
 	{
-		status = 1;
+		status = (int)Status.Free;
 		mask.SetActive(false);
 	}
 	
@@ -217,7 +217,7 @@ public class Sheep : MBehaviour
 		// each returns so only one action starts per tap.
 		if (picked && status < 2)
 		{
-			if (status == 1 && !SaveData.instance.noHarvest && wooltime <= GameServer.ServerTime && !FarmController.instance.woolShear.activeSelf)
+			if (status == (int)Status.Free && !SaveData.instance.noHarvest && wooltime <= GameServer.ServerTime && !FarmController.instance.woolShear.activeSelf)
 			{
 				// Before tutorial stage 12 harvests go ahead even when the warehouse is full.
 				if (!Warehouse.isFull || SaveData.instance.tutorialStage < 12)
@@ -227,8 +227,8 @@ public class Sheep : MBehaviour
 				}
 			}
 			
-			// Only gender 0 is milked.
-			if (status == 1 && !SaveData.instance.noHarvest && gender == 0 && milktime <= GameServer.ServerTime && !FarmController.instance.milk.activeSelf)
+			// Only females are milked.
+			if (status == (int)Status.Free && !SaveData.instance.noHarvest && gender == (int)Gender.Female && milktime <= GameServer.ServerTime && !FarmController.instance.milk.activeSelf)
 			{
 				if (!Warehouse.isFull || SaveData.instance.tutorialStage < 12)
 				{
