@@ -1,4 +1,4 @@
-// The farm's life: S4 farm start, S5 sheep life, S6 feed, S7 tap or hold, S8 ranch and barn, S21 zones and
+// The farm's life: farm start, sheep life, feed, tap or hold, ranch and barn, zones and
 // camera, each played through the host's commands in scene 2 with the game-server stand-in in this process.
 using System;
 using System.Linq;

@@ -1,5 +1,5 @@
-// The farm's meta jobs: S19 missions, S20 tutorial, S22 profile, S23 gallery, S24 settings, S26 trophies,
-// S27 farm log, each played through the host's commands in scene 2 with the game-server stand-in in this process.
+// The farm's meta jobs: missions, tutorial, profile, gallery, settings, trophies,
+// farm log, each played through the host's commands in scene 2 with the game-server stand-in in this process.
 using System;
 using System.Linq;
 using GameServerStandIn;

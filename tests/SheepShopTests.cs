@@ -1,4 +1,4 @@
-// The farm's shop, buildings and production (S9-S18), each run from a farm past the tutorial through
+// The farm's shop, buildings and production, each run from a farm past the tutorial through
 // the host's commands, with the game-server stand-in of this process holding the farm.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The sheep game's start: S1 start-up, S2 login/register/recover, S3 intro, S25 save and load, each run
+// The sheep game's start: start-up, login/register/recover, intro, save and load, each run
 // from scene 0 through the host's commands with the game-server stand-in in this process.
 using System;
 using UnityEngine;
