@@ -10,11 +10,13 @@ using static TestGame;
 using Farm = GameServerStandIn.Farm;
 using Pet = GameServerStandIn.Pet;
 
-public class SheepShopTests
+public class SheepShopTests : IDisposable
 {
 	readonly GameServerStandIn.Server server = StandInServer;
 	Farm farm;
 	string device;
+
+	public void Dispose() { server.Shift = TimeSpan.Zero; }
 
 	// A new player whose farm the server then holds as setup leaves it (past the tutorial), logged in again.
 	void Farm(Action<Farm> setup)
