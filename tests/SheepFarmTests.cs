@@ -35,7 +35,7 @@ public class SheepFarmTests : IDisposable
 	static string Text(string key, string arg = null) { return arg == null ? TextLocalization.Language.text(key) : TextLocalization.Language.text(key, arg); }
 
 	[Fact]
-	public void S4_FarmStart_SpawnsAgesRollsEventShowsPropsSaves()
+	public void FarmStart_SpawnsAgesRollsEventShowsPropsSaves()
 	{
 		Farm f = NewFarm(4, ("AD04001", 0, 0), ("AC03001", 1, 1), ("AA01001", 0, 2), ("AB02001", 1, 1));
 		Pet lamb = f.Pets[0], adult = f.Pets[1], old = f.Pets[2], parked = f.Pets[3];
@@ -88,7 +88,7 @@ public class SheepFarmTests : IDisposable
 	}
 
 	[Fact]
-	public void S5_SheepLife_WanderIdleSleepHungerFallsEmoteShows()
+	public void SheepLife_WanderIdleSleepHungerFallsEmoteShows()
 	{
 		Farm f = NewFarm(1, ("AA01001", 1, 1));
 		Play();
@@ -120,7 +120,7 @@ public class SheepFarmTests : IDisposable
 	}
 
 	[Fact]
-	public void S6_Feed_BuyRefusePlaceEatStatsXpLevel()
+	public void Feed_BuyRefusePlaceEatStatsXpLevel()
 	{
 		Farm f = NewFarm(1, ("AA01003", 1, 1));
 		f.Stats["coin"] = 100;
@@ -155,7 +155,7 @@ public class SheepFarmTests : IDisposable
 	}
 
 	[Fact]
-	public void S7_TapObserves_HoldShearsMilksPets()
+	public void TapObserves_HoldShearsMilksPets()
 	{
 		Farm f = NewFarm(1, ("AB02001", 0, 1));
 		f.Builds[1].Type = "BD02";
@@ -198,7 +198,7 @@ public class SheepFarmTests : IDisposable
 	}
 
 	[Fact]
-	public void S8_RanchAndBarn_ConfirmMoveRefuseWhenFullOrNoBarn()
+	public void RanchAndBarn_ConfirmMoveRefuseWhenFullOrNoBarn()
 	{
 		Farm f = NewFarm(2, ("AA01001", 0, 1), ("AB02001", 1, 1));
 		Play();
@@ -231,7 +231,7 @@ public class SheepFarmTests : IDisposable
 	}
 
 	[Fact]
-	public void S21_ZonesAndCamera_ButtonsSwipesPanStoppers()
+	public void ZonesAndCamera_ButtonsSwipesPanStoppers()
 	{
 		Farm f = NewFarm(2);
 		f.Builds[1].Type = "BD03";

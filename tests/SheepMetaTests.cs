@@ -56,7 +56,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S19_Missions_SaleCompletesPaysStartsNext_TabShows_ReplaysTexts()
+	public void Missions_SaleCompletesPaysStartsNext_TabShows_ReplaysTexts()
 	{
 		Farm f = Veteran("AA01001");
 		Assert.NotEqual(ShepherdMissionEnum.none, SaveData.instance.currentMission);
@@ -109,7 +109,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S20_Tutorial_StagesZeroToTwelveInOrder_EachStartedByThePlayer_ShownAndSaved()
+	public void Tutorial_StagesZeroToTwelveInOrder_EachStartedByThePlayer_ShownAndSaved()
 	{
 		Play(true);
 		Farm f = FarmOf();
@@ -199,7 +199,7 @@ public class SheepMetaTests : IDisposable
 		Assert.NotEqual(ShepherdMissionEnum.none, SaveData.instance.currentMission);
 	}
 	[Fact]
-	public void S22_Profile_StatsBestSellerUpgradeShareInviteQuotaBindFacebookGoogle()
+	public void Profile_StatsBestSellerUpgradeShareInviteQuotaBindFacebookGoogle()
 	{
 		FreeTestAccounts();
 		Farm f = Veteran("AB02001", 2);
@@ -248,7 +248,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S23_Gallery_BreedsByStar_LockedBlack_PressShowsSoldCount()
+	public void Gallery_BreedsByStar_LockedBlack_PressShowsSoldCount()
 	{
 		Veteran("AB02001");
 		Sell(SaveData.instance.Sheeps[0]);
@@ -282,7 +282,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S24_Settings_VolumePreviewApply_LanguageReloadsWithServerText_NameTags_Cloud_AllSaved()
+	public void Settings_VolumePreviewApply_LanguageReloadsWithServerText_NameTags_Cloud_AllSaved()
 	{
 		Veteran("AA01001");
 		server.LangText["jp"] = "serverNews=サーバーのお知らせ";
@@ -327,7 +327,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S26_Trophies_ListedCollected_GooglePlayAchievementsSignInAndShow()
+	public void Trophies_ListedCollected_GooglePlayAchievementsSignInAndShow()
 	{
 		FreeTestAccounts();
 		Farm f = NewSheepFarm(device, 2, ("AA01001", 1, 1));
@@ -364,7 +364,7 @@ public class SheepMetaTests : IDisposable
 	}
 
 	[Fact]
-	public void S27_FarmLog_ListsTheFarmsLogLines()
+	public void FarmLog_ListsTheFarmsLogLines()
 	{
 		Play(true);
 		int before = FarmController.logs.Count;

@@ -86,7 +86,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S9_BuySheep()
+	public void BuySheep()
 	{
 		Farm(f =>
 		{
@@ -129,7 +129,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S10_SellSheep()
+	public void SellSheep()
 	{
 		Farm(f => Pets(f, ("AA01001", 1, 1), ("AA01003", 0, 0)));
 		int coins = farm.Get("coin");
@@ -187,7 +187,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S11_BuyFarmItems()
+	public void BuyFarmItems()
 	{
 		Farm(f => f.Stats["coin"] = 3000);
 		Host.Do("click ShopButton");
@@ -219,7 +219,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S12_GemsForCoins()
+	public void GemsForCoins()
 	{
 		Farm(f => { f.Stats["coin"] = 1000; f.Stats["gem"] = 100; });
 		Host.Do("click ShopButton");
@@ -242,7 +242,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S13_BuyGems()
+	public void BuyGems()
 	{
 		Farm(f => { });
 		Host.Do("click ShopButton");
@@ -272,7 +272,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S14_LandAndBuildings()
+	public void LandAndBuildings()
 	{
 		Farm(f =>
 		{
@@ -370,7 +370,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S15_Warehouse()
+	public void Warehouse()
 	{
 		string[] items = { "W001E", "W001D", "W001C", "P101E", "P101D", "W002E", "W002D", "W003E", "P102E", "P102D" };
 		Farm(f =>
@@ -410,7 +410,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S16_Workshop()
+	public void Workshop()
 	{
 		Farm(f =>
 		{
@@ -468,7 +468,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S17_Breeding()
+	public void Breeding()
 	{
 		Farm(f =>
 		{
@@ -519,7 +519,7 @@ public class SheepShopTests : IDisposable
 	}
 
 	[Fact]
-	public void S18_Altar()
+	public void Altar()
 	{
 		Farm(f =>
 		{

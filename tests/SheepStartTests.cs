@@ -32,7 +32,7 @@ public class SheepStartTests
 	}
 
 	[Fact]
-	public void S1_StartUp()
+	public void StartUp()
 	{
 		string device = NewDevice();
 		StartSheep(device);
@@ -63,7 +63,7 @@ public class SheepStartTests
 	}
 
 	[Fact]
-	public void S2_LoginRegisterRecover()
+	public void LoginRegisterRecover()
 	{
 		string device = NewDevice();
 		StartSheep(device);
@@ -111,7 +111,7 @@ public class SheepStartTests
 	}
 
 	[Fact]
-	public void S3_Intro()
+	public void Intro()
 	{
 		StartSheep(NewDevice());
 		Register();
@@ -132,7 +132,7 @@ public class SheepStartTests
 	}
 
 	[Fact]
-	public void S25_SaveAndLoad()
+	public void SaveAndLoad()
 	{
 		string device = NewDevice();
 		StartSheep(device);
