@@ -80,11 +80,11 @@ public class AspectRatioFixer : MonoBehaviour
 		{
 			if (orientation == orientationType.vertical)
 			{
-				widget.SetDimensions((int)((float)widget.localSize.x * fixRate), (int)widget.localSize.y);
+				widget.SetDimensions((int)(widget.localSize.x * fixRate), (int)widget.localSize.y);
 			}
 			else
 			{
-				widget.SetDimensions((int)widget.localSize.x, (int)((float)widget.localSize.y * fixRate));
+				widget.SetDimensions((int)widget.localSize.x, (int)(widget.localSize.y * fixRate));
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class BuyBuildingButt : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		mySprite = (UISprite)GetComponent<UISprite>();
+		mySprite = GetComponent<UISprite>();
 	}
 	
 	void OnPress (bool pressed)
